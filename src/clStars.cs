@@ -5,7 +5,7 @@ namespace Pelberia
 {
   class clStars
   {
-    Form1 myForm;
+    protected Form1 myForm;
     float dNext1;
     float dNext2;
     float dNext3;
@@ -118,8 +118,13 @@ namespace Pelberia
             vDravStar((int)xx1, j * MaxDelta1 + myPointStar1[j, i].Y,
               myPointStar1[j, i].cl, 4.5f, ((i * 5) + (j * 10)) % 360);
         }
+      vDrawOver();
       myForm.bufferedGraphics.Render(System.Drawing.Graphics.FromHwnd(myForm.pictureBox1.Handle));
     }
+    /// <summary>
+    /// Draws over the finished sky before the frame is shown; the stars alone draw nothing more.
+    /// </summary>
+    protected virtual void vDrawOver() { }
     void vLineDraw(System.Drawing.Pen pen, float x1, float y1, float x2, float y2)
     {
       try
