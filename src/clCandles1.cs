@@ -9,6 +9,11 @@ namespace Pelberia {
 
         private int viHeight = 180;
 
+        /// <summary>
+        /// How many times larger the flame is drawn than its buffer; Candle Big (clCandles) sets 2.
+        /// </summary>
+        protected int viScale = 1;
+
         private Form1 myForm;
 
         int viX = 800;
@@ -111,7 +116,8 @@ namespace Pelberia {
                 Graphics graph1 = Graphics.FromImage(workBmp1);
                 graph1.Clear(myForm.backColor);
                 // Centred: with an 800 by 600 area the flame's top left is at 350, 210.
-                graph1.DrawImage(workBmp, (viX / 2 - workBmp.Width / 2), (viY / 2 - workBmp.Height / 2));
+                graph1.DrawImage(workBmp, (viX / 2 - workBmp.Width * viScale / 2), (viY / 2 - workBmp.Height * viScale / 2),
+                    workBmp.Width * viScale, workBmp.Height * viScale);
                 graph1.Dispose();
 
                 myForm.pictureBox1.Image = workBmp1;
