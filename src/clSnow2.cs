@@ -16,7 +16,7 @@ namespace Pelberia
         /// Slots stay null until LineTick fills them; vNewSize empties them all again.
         /// </summary>
         private SnowFlake[] snowflake = new SnowFlake[viMaxFlake];
-        private Form1 myForm;
+        protected Form1 myForm;
         private System.Drawing.Color colorFon;
         /// <summary>
         /// Width in radians of the random movement angle; with the -0.05 offset the angle lies in
@@ -331,6 +331,7 @@ namespace Pelberia
                 // The whole frame is drawn again from scratch on every tick, so the flakes leave
                 // no trail.
                 myForm.graph.Clear(this.colorFon);
+                vDrawFon();
                 foreach (SnowFlake s in snowflake)
                 {
                     if (s != null) s.Paint();
@@ -342,5 +343,10 @@ namespace Pelberia
             }
             catch (Exception) { }
         }
+
+        /// <summary>
+        /// Draws under the flakes, after the clear; plain snow draws nothing here.
+        /// </summary>
+        protected virtual void vDrawFon() { }
     }
 }
