@@ -1,0 +1,19 @@
+using System;
+using System.Windows.Forms;
+
+namespace Pelberia
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point: opens Form1.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+    }
+}
