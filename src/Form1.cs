@@ -115,9 +115,10 @@ namespace Pelberia
         /// <summary>
         /// Two passes over the folder. The first counts image files so the array is sized exactly,
         /// and the second fills it. viGde 0 fills srgFilesWinter and any other value fills
-        /// srgFilesSummer. Stored paths are trimmed and lower-cased. Directory.GetFiles throws when
-        /// the folder is missing, so Images\Winter and Images\Summer must exist under the startup
-        /// folder.
+        /// srgFilesSummer. Stored paths are trimmed, keep their case and use the system's directory
+        /// separator, so that Bitmap opens them on Windows and under Mono. Directory.GetFiles
+        /// throws when the folder is missing, so Images\Winter and Images\Summer must exist under
+        /// the startup folder.
         /// </summary>
         private void vGetFiles(string s, int viGde)
         {
@@ -155,7 +156,7 @@ namespace Pelberia
                     s = Path.GetExtension(s);
                     if (sFilt.Contains(s))
                     {
-                        s = sFile.Trim().ToLower();
+                        s = sFile.Trim().Replace('\\', Path.DirectorySeparatorChar);
                         if (viGde == 0)
                         {
                             srgFilesWinter[viI] = s;
