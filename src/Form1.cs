@@ -740,7 +740,15 @@ namespace Pelberia
                 // Opens readme.html through the shell's associated program. Nothing happens when
                 // the file is missing.
                 System.Diagnostics.Process Proc = new System.Diagnostics.Process();
-                Proc.StartInfo.FileName = sCurDir + "\\readme.html";
+                Proc.StartInfo.FileName = Path.Combine(sCurDir, "readme.html");
+                // Mono's shell execute first runs the file itself and, when that fails (a page is
+                // not executable: Access denied), gives up without asking xdg-open. So on Unix the
+                // desktop's opener is started directly.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    Proc.StartInfo.Arguments = "\"" + Proc.StartInfo.FileName + "\"";
+                    Proc.StartInfo.FileName = "xdg-open";
+                }
                 Proc.EnableRaisingEvents = true;
                 Proc.Start();
             }
