@@ -815,8 +815,10 @@ namespace Pelberia
 
         /// <summary>
         /// Stops the timer, clears all effects, builds the one named by sNameEffect at the current
-        /// pictureBox1 size, stores the choice and starts the timer again. Stars and Devilry need
-        /// viMove reset and a fresh back buffer before their first resize.
+        /// pictureBox1 size and starts the timer again. Stars and Devilry need viMove reset and a
+        /// fresh back buffer before their first resize. The choice is stored where it is made, in
+        /// cb1_SelectedIndexChanged: under Mono SizeChanged runs this before Form1_Load has read
+        /// the saved choice.
         /// </summary>
         private void vChange()
         {
@@ -985,7 +987,6 @@ namespace Pelberia
                     break;
             }
 
-            iRegistry(3); //Save actual registry
             this.timer1.Enabled = true;
         }
 
@@ -1417,6 +1418,7 @@ namespace Pelberia
             this.timer1.Enabled = false;
             this.viNum = cb1.SelectedIndex;
             this.sNameEffect = cb1.Items[cb1.SelectedIndex].ToString().Trim();
+            iRegistry(3); //Save actual registry
             vChange();
         }
 
