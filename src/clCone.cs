@@ -205,7 +205,9 @@ namespace Pelberia
             }
           }
         }
-        //
+        // Under libgdiplus a bitmap with a live Graphics does not show what LockBits writes
+        // into it, and LineTick writes every frame that way.
+        graphWork.Dispose();
         myForm.pictureBox1.BackColor = myForm.backColor;
         myForm.pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
         viI = 0;
@@ -227,7 +229,6 @@ namespace Pelberia
         // Throttles the costly redraw to one call in five.
         if (viJ % 5 != 0) return;
         fBlock = true;
-        graphWork.Clear(Color.FromArgb(0, 0, 0, 0));
         //******************************************
         bmpBytesFore = new byte[2 * radius * bitmapWork.Height * 4];
         double dViLevel, dViLevel1;

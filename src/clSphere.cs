@@ -246,6 +246,9 @@ namespace Pelberia
                         }
                     }
                 }
+                // Under libgdiplus a bitmap with a live Graphics does not show what LockBits
+                // writes into it, and LineTick writes every frame that way.
+                graphWork.Dispose();
 
                 //-------- покажем картинку .
                 myForm.pictureBox1.Dock = DockStyle.None;
@@ -278,7 +281,6 @@ namespace Pelberia
                 fBlock = true;
 
                 //---------- рассчитываем новую картинку
-                graphWork.Clear(Color.FromArgb(0, 0, 0, 0));
                 // The buffer holds 4 bytes per pixel for the whole 2r x 2r square. Pixels that are
                 // never written stay zero.
                 bmpBytesFore = new byte[2 * radius * 2 * radius * 4];
