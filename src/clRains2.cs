@@ -296,13 +296,14 @@ namespace Pelberia
                             ColorMatrix clrMtx;
                             float[][] mtxRow;
                             mtxRow = new float[5][];
-                            mtxRow[0] = new float[] { 1f, 0f, 0f, 0f, 0.0f };
-                            mtxRow[1] = new float[] { 0f, 1f, 0f, 0f, 0.0f };
-                            mtxRow[2] = new float[] { 0f, 0f, 1f, 0f, 0.0f };
+                            // Each color channel is scaled to 95%, so the blurred background is
+                            // drawn slightly darker. (A negative offset row would do the same in
+                            // GDI+, but libgdiplus does not clamp it: black wraps round to light.)
+                            mtxRow[0] = new float[] { 0.95f, 0f, 0f, 0f, 0.0f };
+                            mtxRow[1] = new float[] { 0f, 0.95f, 0f, 0f, 0.0f };
+                            mtxRow[2] = new float[] { 0f, 0f, 0.95f, 0f, 0.0f };
                             mtxRow[3] = new float[] { 0f, 0f, 0f, 1f, 0.0f };
-                            // The offset row subtracts about 5% from each color channel, so the
-                            // blurred background is drawn slightly darker.
-                            mtxRow[4] = new float[] { -0.05f, -0.05f, -0.05f, 1f, 1f }; //прозрачность 
+                            mtxRow[4] = new float[] { 0f, 0f, 0f, 1f, 1f }; //прозрачность 
 
                             clrMtx = new ColorMatrix(mtxRow);
                             imgAttr = new ImageAttributes();
