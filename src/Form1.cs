@@ -409,7 +409,7 @@ namespace Pelberia
                         // restore size is kept when closing while maximised. The test is strict: a
                         // width of exactly 800 is not saved, though the read check would accept
                         // it.
-                        if (this.Width > 800 && this.Height > 600 && this.WindowState != FormWindowState.Maximized)
+                        if (this.Width > 800 && this.Height > 600 && viFullScreen != 1)
                         {
                             rkApp.SetValue(@"width", this.Width);
                             rkApp.SetValue(@"height", this.Height);
@@ -417,9 +417,8 @@ namespace Pelberia
                             rkApp.SetValue(@"left", this.Left);
                         }
 
-                        // The full-screen flag is derived from WindowState at save time, not from
-                        // the viFullScreen field.
-                        if (WindowState == FormWindowState.Maximized)
+                        // The full-screen flag is the viFullScreen field that vMax and vNorm set.
+                        if (viFullScreen == 1)
                         {
                             rkApp.SetValue(@"viFullScreen", 1);
                         }
@@ -790,9 +789,15 @@ namespace Pelberia
             vMax();
         }
 
+        /// <summary>
+        /// Mono maximises only through a window manager and reports Normal all the same, so the
+        /// window also takes the whole screen itself, and viFullScreen keeps the state.
+        /// </summary>
         private void vMax()
         {
             WindowState = FormWindowState.Maximized;
+            Bounds = Screen.FromControl(this).Bounds;
+            viFullScreen = 1;
         }
 
         private void noFullScreenToolStripMenuItem_Click(object sender, EventArgs e)
@@ -807,6 +812,7 @@ namespace Pelberia
         private void vNorm()
         {
             WindowState = FormWindowState.Normal;
+            viFullScreen = 0;
             this.Width = a;
             this.Height = b;
             this.Top = c;
@@ -1135,7 +1141,7 @@ namespace Pelberia
 
         private void cangeFullScreenToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (WindowState == FormWindowState.Maximized)
+            if (viFullScreen == 1)
             {
                 vSHow(); vNorm();
             }
@@ -1150,7 +1156,7 @@ namespace Pelberia
         {
             if (e.KeyCode == Keys.Space)
             {
-                if (WindowState == FormWindowState.Maximized)
+                if (viFullScreen == 1)
                 {
                     vSHow(); vNorm();
                 }
@@ -1397,7 +1403,7 @@ namespace Pelberia
 
         private void chFL_Click(object sender, EventArgs e)
         {
-            if (WindowState == FormWindowState.Maximized)
+            if (viFullScreen == 1)
             {
                 vSHow(); vNorm();
             }
