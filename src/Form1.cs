@@ -130,7 +130,7 @@ namespace Pelberia
             {
                 s = sFile.Trim().ToLower();
                 s = Path.GetExtension(s);
-                if (sFilt.Contains(s))
+                if (Array.IndexOf(sFilt.Split(';'), s) >= 0)
                 {
                     viI++;
                 }
@@ -154,7 +154,7 @@ namespace Pelberia
                 {
                     s = sFile.Trim().ToLower();
                     s = Path.GetExtension(s);
-                    if (sFilt.Contains(s))
+                    if (Array.IndexOf(sFilt.Split(';'), s) >= 0)
                     {
                         s = sFile.Trim().Replace('\\', Path.DirectorySeparatorChar);
                         if (viGde == 0)
@@ -168,6 +168,14 @@ namespace Pelberia
                         viI++;
                     }
                 }
+            }
+            else if (viGde == 0)
+            {
+                srgFilesWinter = null;
+            }
+            else
+            {
+                srgFilesSummer = null;
             }
         }
 
@@ -221,6 +229,10 @@ namespace Pelberia
             if (thisReflection3 != null) { thisReflection3.vNewSize(); return; }
             if (thisLens != null) { thisLens.vNewSize(); return; }
 
+            if (thisFlame != null) { thisFlame.vNewSize(pictureBox1.Width, pictureBox1.Height); return; }
+            if (thisCylinder != null) { thisCylinder.vNewSize(); return; }
+            if (thisSphere != null) { thisSphere.vNewSize(); return; }
+            if (thisCone != null) { thisCone.vNewSize(); }
         }
 
 
@@ -432,6 +444,7 @@ namespace Pelberia
                         rkApp.SetValue(@"backColorR", (int)backColor.R);
                         rkApp.SetValue(@"backColorG", (int)backColor.G);
                         rkApp.SetValue(@"backColorB", (int)backColor.B);
+                        rkApp.Close();
                     }
                     catch (Exception)
                     {
@@ -458,26 +471,31 @@ namespace Pelberia
                 {
                     rkApp.SetValue(@"viNum", viNum);
                     rkApp.SetValue(@"sNameEffect", sNameEffect);
+                    rkApp.Close();
                     return 0;
                 }
                 else if (viI == 4)
                 {
                     rkApp.SetValue(@"viSpeed", viSpeed);
+                    rkApp.Close();
                     return 0;
                 }
                 else if (viI == 5)
                 {
                     rkApp.SetValue(@"viImageWinter", viImageWinter);
+                    rkApp.Close();
                     return 0;
                 }
                 else if (viI == 6)
                 {
                     rkApp.SetValue(@"viImageSummer", viImageSummer);
+                    rkApp.Close();
                     return 0;
                 }
                 else if (viI == 7)
                 {
                     rkApp.SetValue(@"sDirFiles", sDirFiles);
+                    rkApp.Close();
                     return 0;
                 }
 
@@ -1053,18 +1071,22 @@ namespace Pelberia
 
         /// <summary>
         /// Allocates a back buffer the size of pictureBox1 against the form's own Graphics. This is
-        /// skipped when the box is 100 px wide or less, keeping the previous graph. The old graph
-        /// is disposed first, so a reference kept from before cannot be used afterwards.
+        /// skipped when the box is 100 px wide or less, keeping the previous graph. The old graph,
+        /// buffer and form Graphics are disposed first, so a reference kept from before cannot be
+        /// used afterwards.
         /// </summary>
         private void vBuffereds()
         {
             if (pictureBox1.Width > 100)
             {
                 if (graph != null) graph.Dispose();
+                if (bufferedGraphics != null) bufferedGraphics.Dispose();
+                if (graphForm != null) graphForm.Dispose();
                 context = null;
                 context = BufferedGraphicsManager.Current;
                 context.MaximumBuffer = new Size(pictureBox1.Width, pictureBox1.Height);
-                bufferedGraphics = context.Allocate(CreateGraphics(), new Rectangle(0, 0, pictureBox1.Width, pictureBox1.Height));
+                graphForm = CreateGraphics();
+                bufferedGraphics = context.Allocate(graphForm, new Rectangle(0, 0, pictureBox1.Width, pictureBox1.Height));
                 graph = bufferedGraphics.Graphics;
                 graph.SmoothingMode = SmoothingMode.HighSpeed;
             }
@@ -1072,6 +1094,7 @@ namespace Pelberia
         }
 
         public BufferedGraphics bufferedGraphics = null;
+        private Graphics graphForm = null;
         public BufferedGraphicsContext context = null;
 
         /// <summary>
@@ -1214,6 +1237,12 @@ namespace Pelberia
                     }
                 }
 
+                if (thisRain1 != null)
+                {
+                    thisRain1 = new clRain1(this);
+                    thisRain1.vNewSize();
+                }
+
                 if (thisRain2 != null)
                 {
                     thisRain2 = new clRains2(this);
@@ -1324,7 +1353,7 @@ namespace Pelberia
                 sDirFiles = Path.GetDirectoryName(saveFileDialog1.FileName);
                 downfilepath = sDirFiles + "\\" + Path.GetFileName(saveFileDialog1.FileName); 
                 
-                File.Copy(filepath, downfilepath); // Копировать файл
+                File.Copy(filepath, downfilepath, true); // Копировать файл
                 
                 Thread.Sleep(200);
             }
@@ -1339,12 +1368,12 @@ namespace Pelberia
                 MessageBox.Show(s, "Информация", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
                 // Only the Winter and Summer subfolders are rescanned, so the copy is listed only
-                // when saved into one of them. Both indexes restart at 0 and the effect is
-                // rebuilt.
+                // when saved into one of them. Both indexes restart at 0 (-1 for a folder left
+                // without pictures) and the effect is rebuilt.
                 vGetFiles(sCurDir + "\\Images\\Winter", 0);
                 vGetFiles(sCurDir + "\\Images\\Summer", 1);
-                viImageSummer = 0;
-                viImageWinter = 0;
+                viImageSummer = srgFilesSummer != null ? 0 : -1;
+                viImageWinter = srgFilesWinter != null ? 0 : -1;
                 timer1.Enabled = false;
                 this.BackColor = backColor;
                 vChange();
@@ -1385,8 +1414,8 @@ namespace Pelberia
 
                     vGetFiles(sCurDir + "\\Images\\Winter", 0);
                     vGetFiles(sCurDir + "\\Images\\Summer", 1);
-                    viImageSummer = 0;
-                    viImageWinter = 0;
+                    viImageSummer = srgFilesSummer != null ? 0 : -1;
+                    viImageWinter = srgFilesWinter != null ? 0 : -1;
                     timer1.Enabled = false;
                     this.BackColor = backColor;
                     vChange();

@@ -151,7 +151,10 @@ namespace Relaxation.Tests
                     titles.Add(w.Text);
                     foreach (ComboBox c in Controls(w).OfType<ComboBox>())
                         if (name != null && c.DropDownStyle == ComboBoxStyle.DropDown) c.Text = name;
-                    Controls(w).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save" || b.Text == "OK").PerformClick();
+                    // Pressed after this tick returns, so that a window the press opens (the save
+                    // dialog's overwrite question) is answered by a later tick.
+                    Button press = Controls(w).OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save" || b.Text == "OK");
+                    w.BeginInvoke(new Action(press.PerformClick));
                 }
             };
             t.Start();

@@ -64,6 +64,13 @@ namespace Relaxation.Tests
                 Assert.Contains(copy, f.srgFilesSummer);
                 Assert.Equal(0, f.viImageSummer);
                 Assert.NotNull(Drive.Get<object>(f, "thisReflection1"));
+                // Loading onto a picture that is there already replaces it once the dialog's
+                // question is answered.
+                Drive.Picture(source, Color.Yellow);
+                titles = Drive.Answer(() => Drive.Click(f, "LImage"), source, copy, null);
+                Assert.Equal("Информация", titles.Last());
+                using (Bitmap b = new Bitmap(copy))
+                    Assert.Equal(Color.Yellow.ToArgb(), b.GetPixel(10, 10).ToArgb());
             }
         }
 
