@@ -60,8 +60,8 @@ namespace Pelberia
       myForm = form1;
     }
     /// <summary>
-    /// Rebuilds every lookup table for the current picture and box size. fBlock stays true on any
-    /// early return or exception, which keeps LineTick idle until a later call completes.
+    /// Rebuilds every lookup table for the current picture and box size. fBlock is cleared on any
+    /// early return or exception, so that a later call can load a picture.
     /// </summary>
     internal void vNewSize()
     {
@@ -70,9 +70,9 @@ namespace Pelberia
         if (fBlock)
           return;
         fBlock = true;
-        // An out-of-range index returns with fBlock already set, so the animation stops until a
-        // valid picture index is chosen.
-        if (myForm.viImageSummer < 0 || myForm.viImageSummer > myForm.srgFilesSummer.Length - 1) return;
+        // An out-of-range index returns before anything is loaded; the animation waits for a valid
+        // picture index.
+        if (myForm.viImageSummer < 0 || myForm.viImageSummer > myForm.srgFilesSummer.Length - 1) { fBlock = false; return; }
         string fileName = myForm.srgFilesSummer[myForm.viImageSummer];
         System.Drawing.Bitmap myBitmap = new System.Drawing.Bitmap(fileName);
         myForm.pictureBox1.Dock = DockStyle.Fill;
@@ -84,6 +84,7 @@ namespace Pelberia
         if (viWidth < 20 || viHeight < 20)
         {
           myBitmap.Dispose();
+          fBlock = false;
           return;
         }
         float SijeT = 0;
@@ -214,7 +215,7 @@ namespace Pelberia
         viJ = 0;
         fBlock = false;
       }
-      catch (Exception) { }
+      catch (Exception) { fBlock = false; }
     }
     /// <summary>
     /// Advances the cone one step every fifth tick; viI is the horizontal offset into the picture,
@@ -297,7 +298,7 @@ namespace Pelberia
         viI++;
         fBlock = false;
       }
-      catch (Exception) { }
+      catch (Exception) { fBlock = false; }
     }
   }
 }

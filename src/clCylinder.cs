@@ -69,12 +69,12 @@ namespace Pelberia
         {
             try
             {
-                // fBlock guards against re-entry between ticks; every early return below leaves it
-                // set, so LineTick stays idle until a later vNewSize completes.
+                // fBlock guards against re-entry between ticks; every early return below clears it,
+                // so that a later vNewSize can load a picture.
                 if (fBlock) return;
                 fBlock = true;
                 myForm.pictureBox1.Dock = DockStyle.Fill;
-                if (myForm.viImageSummer < 0 || myForm.viImageSummer > myForm.srgFilesSummer.Length - 1) return;
+                if (myForm.viImageSummer < 0 || myForm.viImageSummer > myForm.srgFilesSummer.Length - 1) { fBlock = false; return; }
 
                 //Прочитали очередную картинку
                 String sqFile = myForm.srgFilesSummer[myForm.viImageSummer];
@@ -103,10 +103,11 @@ namespace Pelberia
                 //Ширина должна делиться на 2
                 while(viWidth %2 !=0)
                     viWidth--;      
-                // Below 20 pixels radB falls to zero and the ellipse bitmap would have no height.
-                if (viWidth < 20 || viHeight < 20)
+                // Below 40 pixels radB falls to zero and the ellipse bitmap would have no height.
+                if (viWidth < 40 || viHeight < 20)
                 {
                     bmpTemp.Dispose();
+                    fBlock = false;
                     return;
                 }
                 ////Определить радиусы эллипса
@@ -181,25 +182,27 @@ namespace Pelberia
                         }
                     }
 
-                ptEllipceFore = new Point[pointXFore.Count];
+                // One point per column, indexed by x: where a column holds several outline points,
+                // the outermost one (the lowest of the front, the highest of the back) is kept.
+                ptEllipceFore = new Point[bmpEllipce.Width];
 
                 for (int u = 0; u < pointXFore.Count; u++)
                 {
-                    ptEllipceFore[u].X = pointXFore[u];
+                    ptEllipceFore[pointXFore[u]].X = pointXFore[u];
                     // Converts to an offset measured upward from the centre line; front points get
                     // zero or a negative value.
-                    ptEllipceFore[u].Y = -(pointYFore[u] - (int)radB);
+                    ptEllipceFore[pointXFore[u]].Y = -(pointYFore[u] - (int)radB);
                 }
 
-                ptEllipceBack = new Point[pointXBack.Count];
+                ptEllipceBack = new Point[bmpEllipce.Width];
 
                 for (int u = pointXBack.Count-1; u >= 0; u--)
                 {
                     try{
-                        ptEllipceBack[u].X = pointXBack[u];
+                        ptEllipceBack[pointXBack[u]].X = pointXBack[u];
                         // Back points get a positive offset, which shifts the image rows down on
                         // the back curve.
-                        ptEllipceBack[u].Y = ((int)radB - pointYBack[u]);
+                        ptEllipceBack[pointXBack[u]].Y = ((int)radB - pointYBack[u]);
                     }
                     catch (Exception excThis){}
                 }
@@ -228,6 +231,7 @@ namespace Pelberia
             }
             catch (Exception exc)
             {
+                fBlock = false;
             }
         }
 
@@ -256,11 +260,10 @@ namespace Pelberia
                         try
                         {
                             // The back face is written mirrored, with column w going to
-                            // viWorkWidth - w, so it looks like the far side of the cylinder.
-                            viIndex = (viWorkWidth - w) * 4 + (h + radB1) * viWorkWidth * 4;
-                            // Each column w uses the w-th back outline point, so the ellipse
-                            // outline must supply at least viWorkWidth points. Index errors are
-                            // swallowed and that pixel stays zero.
+                            // viWorkWidth - 1 - w, so it looks like the far side of the cylinder.
+                            viIndex = (viWorkWidth - 1 - w) * 4 + (h + radB1) * viWorkWidth * 4;
+                            // Each column w uses the back outline point of column w. Index errors
+                            // are swallowed and that pixel stays zero.
                             viCorrection = h + ptEllipceBack[w].Y;
                             
                             if (viCorrection < 0) continue;
@@ -326,6 +329,7 @@ namespace Pelberia
             }
             catch (Exception exc)
             {
+                fBlock = false;
             }
         }
     }

@@ -78,7 +78,7 @@ namespace Pelberia
                 fBlock = true;
                 // An image index outside srgFilesSummer ends the call before anything is loaded.
                 if (myForm.viImageSummer < 0 || myForm.viImageSummer > myForm.srgFilesSummer.Length - 1)
-                    return;
+                { fBlock = false; return; }
 
                 //-----   загружаем картинку аерой
                 string srcPaths = myForm.srgFilesSummer[myForm.viImageSummer];
@@ -91,6 +91,7 @@ namespace Pelberia
                 if (viWidth < 20 || viHeight < 20)
                 {
                     myBitmap.Dispose();
+                    fBlock = false;
                     return;
                 }
 
@@ -206,10 +207,9 @@ namespace Pelberia
                     // проверим дуги эллипсов.
                     firgLengthEllips[i] = (int)(4 * (Math.PI * i * radius + (radius - i) * (radius - i)) / (radius + i));
 
-                    viKoefH = 3 * (radius - i) * (radius - i) / ((radius + i) * (radius + i));
+                    viKoefH = 3.0 * (radius - i) * (radius - i) / ((radius + i) * (radius + i));
                     // This is a second perimeter estimate for the same ellipse, and the larger of
-                    // the two is kept. The sum here is integer arithmetic, so viKoefH takes only
-                    // whole values.
+                    // the two is kept.
                     viLength[i] = (int)(Math.PI * (i + radius) * (1.0 + viKoefH / (10.0 + Math.Sqrt(4.0 - viKoefH))));
 
                     // выберем длину дуги 
@@ -266,7 +266,7 @@ namespace Pelberia
                 fBlock = false;
             }
             catch (Exception)
-            { }
+            { fBlock = false; }
         }
 
         //  сдвигает картинку на +1 ( у нас 2)
@@ -393,7 +393,7 @@ namespace Pelberia
                 fBlock = false;
             }
             catch (Exception)
-            { }
+            { fBlock = false; }
         }
 
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using Pelberia;
 using Xunit;
@@ -171,6 +172,33 @@ namespace Relaxation.Tests
             // The picture is red on the left and green on the right.
             using (Form1 f = Run(name, 25))
             {
+                Assert.True(Drive.Count(Drive.Shown(f), c => Red(c) || Green(c)) > 500);
+            }
+        }
+
+        [Theory]
+        [InlineData("Cylinder")]
+        [InlineData("Sphere")]
+        [InlineData("Cone")]
+        public void AShapeThatCouldNotLoadItsPictureLoadsTheNextOne(string name)
+        {
+            Drive.Reset();
+            string unreadable = Path.Combine(Path.GetTempPath(), "Relaxation Unreadable.png");
+            File.WriteAllText(unreadable, "no picture");
+            using (Form1 f = Drive.Start())
+            {
+                string[] pictures = f.srgFilesSummer;
+                // First an index past the list, then a file that is no picture, then the picture.
+                f.viImageSummer = 5;
+                Drive.Choose(f, name);
+                object shape = Drive.Get<object>(f, "this" + name);
+                f.viImageSummer = 0;
+                f.srgFilesSummer = new[] { unreadable };
+                Drive.Call(shape, "vNewSize");
+                Drive.Tick(f, 5);
+                f.srgFilesSummer = pictures;
+                Drive.Call(shape, "vNewSize");
+                Drive.Tick(f, 25);
                 Assert.True(Drive.Count(Drive.Shown(f), c => Red(c) || Green(c)) > 500);
             }
         }
