@@ -47,10 +47,12 @@ namespace Pelberia
                 // Strokes are drawn onto myForm.bitmap, the composite is copied into bmpWork for
                 // display, and the same strokes are then painted over in black, so the trails
                 // never build up.
-                myForm.graph.DrawLine(new Pen(pointFly.color, 2), pointFly.LX1, pointFly.LY1, pointFly.LX2, pointFly.LY2);
+                using (Pen pen = new Pen(pointFly.color, 2))
+                    myForm.graph.DrawLine(pen, pointFly.LX1, pointFly.LY1, pointFly.LX2, pointFly.LY2);
                 for (int i = 0; i < pointBee.Length; i++)
                 {
-                    myForm.graph.DrawLine(new Pen(pointBee[i].color, 1), pointBee[i].LX1, pointBee[i].LY1, pointBee[i].LX2, pointBee[i].LY2);
+                    using (Pen pen = new Pen(pointBee[i].color, 1))
+                        myForm.graph.DrawLine(pen, pointBee[i].LX1, pointBee[i].LY1, pointBee[i].LX2, pointBee[i].LY2);
                 }
                 graph.DrawImage(myForm.bitmap, 0, 0,myForm.bitmap.Width, myForm.bitmap.Height);
                 myForm.pictureBox1.Image = this.bmpWork;
@@ -217,6 +219,8 @@ namespace Pelberia
         {
             // Below 100 pixels the size change is ignored and the previous bitmaps stay in use.
             if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
+            if (myForm.graph != null) myForm.graph.Dispose();
+            if (graph != null) graph.Dispose();
             myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
             myForm.graph = Graphics.FromImage(myForm.bitmap);
 
@@ -235,11 +239,13 @@ namespace Pelberia
 
         private void vEraseAll()
         {
-            myForm.graph.DrawLine(new Pen(Color.Black, 2), pointFly.LX1, pointFly.LY1, pointFly.LX2, pointFly.LY2);
-            for (int i = 0; i < pointBee.Length; i++)
-            {
-                myForm.graph.DrawLine(new Pen(Color.Black, 1), pointBee[i].LX1, pointBee[i].LY1, pointBee[i].LX2, pointBee[i].LY2);
-            }
+            using (Pen pen = new Pen(Color.Black, 2))
+                myForm.graph.DrawLine(pen, pointFly.LX1, pointFly.LY1, pointFly.LX2, pointFly.LY2);
+            using (Pen pen = new Pen(Color.Black, 1))
+                for (int i = 0; i < pointBee.Length; i++)
+                {
+                    myForm.graph.DrawLine(pen, pointBee[i].LX1, pointBee[i].LY1, pointBee[i].LX2, pointBee[i].LY2);
+                }
         }
 
     }

@@ -31,7 +31,7 @@ namespace Pelberia {
 
                 // The window bitmap is the size passed in; the flame bitmap is always 100 by 180
                 // and is centred on it each tick.
-                workBmp = new Bitmap(viWidth, viHeight, PixelFormat.Format8bppIndexed);
+                if (workBmp != null) workBmp.Dispose();
                 workBmp1 = new Bitmap(x, y);
 
                 workBmp = new Bitmap(viWidth, viHeight, PixelFormat.Format8bppIndexed);

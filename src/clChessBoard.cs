@@ -124,6 +124,8 @@ namespace Pelberia
                 return;
             viWidth = x;
             vHeight = y;
+            if (myForm.graph != null) myForm.graph.Dispose();
+            if (bruch1 != Brushes.Black) bruch1.Dispose();
             myForm.bitmap = new Bitmap(viWidth, vHeight);
             myForm.graph = Graphics.FromImage(myForm.bitmap);
             myForm.graph.Clear(myForm.backColor);

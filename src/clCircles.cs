@@ -44,10 +44,10 @@ namespace Pelberia
       AdjustX(ref myForm.X2, ref myForm.DeltaX2);
       AdjustY(ref myForm.Y1, ref myForm.DeltaY1);
       AdjustY(ref myForm.Y2, ref myForm.DeltaY2);
-      // Points that leave the band between one eighth and three eighths of the width are snapped
-      // back to a quarter and a half of the width.
+      // Points that leave their band, one eighth to three eighths of the width for X1 and one
+      // eighth to three quarters for X2, are snapped back to a quarter and a half of the width.
       if (myForm.X1 < myForm.pictureBox1.Width / 8 || myForm.X1 > (3 * myForm.pictureBox1.Width) / 8 ||
-          myForm.X2 < myForm.pictureBox1.Width / 8 || myForm.X2 > (3 * myForm.pictureBox1.Width) / 8)
+          myForm.X2 < myForm.pictureBox1.Width / 8 || myForm.X2 > (3 * myForm.pictureBox1.Width) / 4)
       {
         myForm.X1 = myForm.pictureBox1.Width / 4;
         myForm.X2 = myForm.pictureBox1.Width / 2;
@@ -211,6 +211,7 @@ namespace Pelberia
     {
       // x2 and y2 act as width and height of the ellipse, not as a second corner.
       myForm.graph.DrawEllipse(pen, x1 - SdvigX1, y1 - SdvigY1, x2, y2);
+      pen.Dispose();
     }
     //*******************************************************
     void SelectNewColor()
@@ -244,6 +245,7 @@ namespace Pelberia
       {
         myForm.CurrentLine = 1;
         myForm.IncrementCount = 0;
+        if (myForm.graph != null) myForm.graph.Dispose();
         myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
         myForm.graph = Graphics.FromImage(myForm.bitmap);
         myForm.graph.Clear(myForm.backColor);

@@ -14,6 +14,7 @@ namespace Pelberia
     {
         private Form1 myForm;
         private Bitmap workBmp;
+        private Bitmap bmpShown;
         private BitmapData bmpLook;
         int viWidth = 320;
         int viHeight = 180;
@@ -27,7 +28,7 @@ namespace Pelberia
         {
             if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
             myForm.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
-            workBmp = new Bitmap(viWidth, viHeight, PixelFormat.Format8bppIndexed);
+            if (workBmp != null) workBmp.Dispose();
             workBmp = new Bitmap(viWidth, viHeight, PixelFormat.Format8bppIndexed);
             ColorPalette pal = workBmp.Palette;
 
@@ -112,8 +113,7 @@ namespace Pelberia
             }
             try
             {
-                Bitmap bmpTemp = new Bitmap(viWidth, viHeight);
-                bmpTemp = this.workBmp;
+                Bitmap bmpTemp = this.workBmp;
                 // Drops the last 4 rows, which include the raw random seed line, so only the
                 // blended flame is shown.
                 Bitmap bmpWork = new Bitmap(viWidth, viHeight-4);                
@@ -121,6 +121,9 @@ namespace Pelberia
                 gtr.DrawImage(bmpTemp, 0, 0);
                 gtr.Dispose();
                 myForm.pictureBox1.Image = bmpWork;
+                // The frame shown until now is no longer needed.
+                if (bmpShown != null) bmpShown.Dispose();
+                bmpShown = bmpWork;
                 bmpWork = null;
                 bmpTemp = null;
             }

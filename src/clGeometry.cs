@@ -53,6 +53,7 @@ namespace Pelberia
                 // These form counters are reset here but not used in this class.
                 myForm.CurrentLine = 1;
                 myForm.IncrementCount = 0;
+                if (myForm.graph != null) myForm.graph.Dispose();
                 myForm.bitmap = new System.Drawing.Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 myForm.graph = System.Drawing.Graphics.FromImage(myForm.bitmap);
                 myForm.graph.Clear(myForm.backColor);
@@ -273,7 +274,8 @@ namespace Pelberia
             // A radius of 0 is skipped, so no zero-sized ellipse is drawn.
             if (viI > 0)
             {
-                myForm.graph.DrawEllipse(new System.Drawing.Pen(color, viLine),
+                using (System.Drawing.Pen pen = new System.Drawing.Pen(color, viLine))
+                    myForm.graph.DrawEllipse(pen,
                     Xtemp - viI, Ytemp - viI,
                     2*viI, 2*viI);
             }
@@ -321,7 +323,8 @@ namespace Pelberia
 
             if (viI > 0)
             {
-                myForm.graph.DrawEllipse(new System.Drawing.Pen(color, viLine),
+                using (System.Drawing.Pen pen = new System.Drawing.Pen(color, viLine))
+                    myForm.graph.DrawEllipse(pen,
                         Xtemp - viI, Ytemp - viI, 2 * viI, 2 * viI);
             }
 
@@ -423,6 +426,7 @@ namespace Pelberia
         private void vLineDraw(System.Drawing.Pen pen, float x1, float y1, float x2, float y2)
         {
             myForm.graph.DrawLine(pen, x1, y1, x2, y2);
+            pen.Dispose();
         }
     }
 }

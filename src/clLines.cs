@@ -128,6 +128,7 @@ namespace Pelberia
                 myForm.graph.DrawLine(RedrawPen, myForm.Xmax - Line[Itr].LX1, Line[Itr].LY1, myForm.Xmax - Line[Itr].LX2, Line[Itr].LY2);
                 myForm.graph.DrawLine(RedrawPen, Line[Itr].LX1, myForm.Ymax - Line[Itr].LY1, Line[Itr].LX2, myForm.Ymax - Line[Itr].LY2);
                 myForm.graph.DrawLine(RedrawPen, myForm.Xmax - Line[Itr].LX1, myForm.Ymax - Line[Itr].LY1, myForm.Xmax - Line[Itr].LX2, myForm.Ymax - Line[Itr].LY2);
+                RedrawPen.Dispose();
             }
         }
 
@@ -148,7 +149,7 @@ namespace Pelberia
             {
                 X1 = X1 * newXmax / myForm.Xmax;
                 Y1 = Y1 * newYmax / myForm.Ymax;
-                X2 = myForm.X2 * newXmax / myForm.Xmax;
+                X2 = X2 * newXmax / myForm.Xmax;
                 Y2 = Y2 * newYmax / myForm.Ymax;
                 for (int Itr = 0; Itr < myForm.MaxLines; Itr++)
                 {
@@ -225,6 +226,7 @@ namespace Pelberia
         void vLineDraw(Pen pen, float x1, float y1, float x2, float y2)
         {
             myForm.graph.DrawLine(pen, x1, y1, x2, y2);
+            pen.Dispose();
         }
         
         /// <summary>
@@ -265,6 +267,7 @@ namespace Pelberia
             {
                 myForm.CurrentLine = 1;
                 myForm.IncrementCount = 0;
+                if (myForm.graph != null) myForm.graph.Dispose();
                 myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 myForm.graph = Graphics.FromImage(myForm.bitmap);
                 myForm.graph.Clear(myForm.backColor);

@@ -62,6 +62,44 @@ namespace Relaxation.Tests
         }
 
         [Fact]
+        public void CirclesMoveTheSecondPointAcrossItsBand()
+        {
+            using (Form1 f = Run("Circles", 10))
+            {
+                var seen = new System.Collections.Generic.HashSet<int>();
+                for (int i = 0; i < 50; i++)
+                {
+                    Drive.Tick(f, 1);
+                    seen.Add(f.X2);
+                }
+                Assert.True(seen.Count > 1);
+            }
+        }
+
+        [Fact]
+        public void LinesKeepTheirPointsWhenThePictureIsRepainted()
+        {
+            using (Form1 f = Run("Lines", 30))
+            {
+                object lines = Drive.Get<object>(f, "thisLines");
+                int x2 = Drive.Get<int>(lines, "X2");
+                f.pictureBox1.Refresh();
+                Assert.Equal(x2, Drive.Get<int>(lines, "X2"));
+            }
+        }
+
+        [Fact]
+        public void FlameLetsGoOfTheFrameItShowedBefore()
+        {
+            using (Form1 f = Run("Flame", 3))
+            {
+                Image before = f.pictureBox1.Image;
+                Drive.Tick(f, 1);
+                Assert.Throws<ArgumentException>(() => before.Width);
+            }
+        }
+
+        [Fact]
         public void StarsFillTheSkyOfTheBackBuffer()
         {
             using (Form1 f = Run("Stars", 0))
