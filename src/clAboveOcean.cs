@@ -53,6 +53,7 @@ namespace Pelberia
                 // The top-left pixel of the first picture becomes the transparent key for both
                 // pictures, so the second must use the same background colour.
                 transparentcolor = bitmap1.GetPixel(0, 0); // должны быть одинаковыми прозрачные цвета фона
+                if (imageattributes != null) imageattributes.Dispose();
                 imageattributes = new ImageAttributes();
                 imageattributes.SetColorKey(transparentcolor, transparentcolor);
 
@@ -71,6 +72,7 @@ namespace Pelberia
             {
                 // 320 bytes per row is a multiple of 4, so the locked stride equals viX. LineTick
                 // addresses rows by viX and relies on this.
+                if (workBmp != null) workBmp.Dispose();
                 workBmp = new Bitmap(viX, viY, PixelFormat.Format8bppIndexed);
                 ColorPalette cp = workBmp.Palette;
                 for (int i = 0; i < 256; i++)
@@ -108,10 +110,11 @@ namespace Pelberia
                     }
 
                     currPos = row0;
-                    // Walks backwards from the start of the last row to the third byte. Each pixel
-                    // reads the row above before that row is updated this tick, and the rest of
-                    // the last row is left as it is.
-                    while (currPos > scan0 + 1)
+                    // Walks backwards from the start of the last row to the start of the second
+                    // row; the first row, the source, is only read. Each pixel reads the row above
+                    // before that row is updated this tick, and the rest of the last row is left
+                    // as it is.
+                    while (currPos >= scan0 + viX)
                     {
                         if (currPos != row0)
                         {

@@ -63,6 +63,11 @@ namespace Pelberia
                 if (!string.IsNullOrEmpty(filenameBar))
                 {
                     bmpTemp = new Bitmap(filenameBar);
+                    // The previous rebuild's Graphics and bitmaps go; the picture box shows the old
+                    // myForm.bitmap until the next tick, so that one stays.
+                    if (myForm.graph != null) myForm.graph.Dispose();
+                    if (myForm.bmpStart != null) myForm.bmpStart.Dispose();
+                    if (bmp2 != null) bmp2.Dispose();
 
                     viWidth = myForm.pictureBox1.Width;
                     viHeight = myForm.pictureBox1.Height;
@@ -73,6 +78,7 @@ namespace Pelberia
 
                     bmp2 = new Bitmap(viWidth, viHeight / 2);
                     myForm.graph = Graphics.FromImage(bmp2);
+                    imageattributes.Dispose();
                     imageattributes = new ImageAttributes();
                     ColorMatrix ownColorMatrix = new ColorMatrix();
 
@@ -133,6 +139,7 @@ namespace Pelberia
                                              PixelFormat.Format32bppArgb);
 
                 Marshal.Copy(bmpBitmapData.Scan0, bmpBytes, 0, bmpWidth * bmpHeight * 4);
+                bmp2.UnlockBits(bmpBitmapData);
             }
         }
 

@@ -74,6 +74,11 @@ namespace Pelberia
                 if (!string.IsNullOrEmpty(filenameBar))
                 {
                     Bitmap bmpTemp = new Bitmap(filenameBar);
+                    // The previous rebuild's Graphics and bitmaps go; the picture box shows the old
+                    // bitmap until the next tick, so that one stays.
+                    if (graph != null) graph.Dispose();
+                    if (bmpStart != null) bmpStart.Dispose();
+                    if (bmpRotateStart != null) bmpRotateStart.Dispose();
 
                     bmpStart = new Bitmap(viWidth, viHeight / 2);
                     graph = Graphics.FromImage(bmpStart);
@@ -83,6 +88,7 @@ namespace Pelberia
 
                     bmpRotateStart = new Bitmap(viWidth, viHeight / 2);
                     graph = Graphics.FromImage(bmpRotateStart);
+                    imageattributes.Dispose();
                     imageattributes = new ImageAttributes();
                     ColorMatrix ownColorMatrix = new ColorMatrix();
 
@@ -249,7 +255,7 @@ namespace Pelberia
         {
 
             int k = blurSize;
-            BitmapData bitm = bmpRotateStart.LockBits(new Rectangle(0, 0, bmpRotateStart.Width, bmpRotateStart.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+            BitmapData bitm = bmpRotateStart.LockBits(new Rectangle(0, 0, bmpRotateStart.Width, bmpRotateStart.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             int stride = bitm.Stride;
             IntPtr Scan0 = bitm.Scan0;
             {

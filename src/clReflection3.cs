@@ -70,6 +70,11 @@ namespace Pelberia
 				if (!String.IsNullOrEmpty(zstrfile))
 				{
 					Bitmap bmptempStart = new Bitmap(zstrfile);					
+					// The previous rebuild's Graphics and bitmaps go; the picture box shows the old
+					// bitmap until the next tick, so that one stays.
+					if (graph != null) graph.Dispose();
+					if (bmpStart != null) bmpStart.Dispose();
+					if (bmpRotateStart != null) bmpRotateStart.Dispose();
 					bmpStart = new Bitmap(viWidth, viHeight / 2);
 					graph = Graphics.FromImage(bmpStart);					
 					graph.DrawImage(bmptempStart,
@@ -79,6 +84,7 @@ namespace Pelberia
 					graph.Dispose();
 					bmpRotateStart = new Bitmap(viWidth, viHeight/2);
 					graph = Graphics.FromImage(bmpRotateStart);
+					imageattributes.Dispose();
 					imageattributes = new ImageAttributes();
 					ColorMatrix colormatrix = new ColorMatrix();
 					// Scales red by 0.7, green by 0.9 and alpha by 0.7 and leaves blue unchanged,
@@ -258,6 +264,7 @@ namespace Pelberia
 			// into the white background.
 			LinearGradientBrush br = new LinearGradientBrush(new Rectangle(0, 0, viStride, viHeight / 2), Color.FromArgb(0,Color.White), Color.White, 90f);
 			graph.FillRectangle(br, new Rectangle(0, viHeight / 2, viStride, viHeight));//+Bottom
+			br.Dispose();
 			bmpTemp.Dispose();
 
 		}//---------Paint--------------

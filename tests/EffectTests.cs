@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Pelberia;
 using Xunit;
@@ -210,6 +212,47 @@ namespace Relaxation.Tests
             // The picture is red on the left and green on the right.
             using (Form1 f = Run(name, 25))
             {
+                Assert.True(Drive.Count(Drive.Shown(f), c => Red(c) || Green(c)) > 500);
+            }
+        }
+
+        [Fact]
+        public void AboveOceanKeepsItsSeedRow()
+        {
+            using (Form1 f = Run("Above Ocean", 5))
+            {
+                // The first row of the glow is seeded with 120..254 each tick and only read after.
+                Bitmap glow = Drive.Get<Bitmap>(Drive.Get<object>(f, "thisAboveOcean"), "workBmp");
+                BitmapData d = glow.LockBits(new Rectangle(0, 0, glow.Width, 1), ImageLockMode.ReadOnly, PixelFormat.Format8bppIndexed);
+                byte[] row = new byte[glow.Width];
+                Marshal.Copy(d.Scan0, row, 0, row.Length);
+                glow.UnlockBits(d);
+                Assert.All(row, v => Assert.InRange(v, 120, 254));
+            }
+        }
+
+        [Fact]
+        public void Reflection1LeavesItsMirrorUnlockedForTheWaves()
+        {
+            using (Form1 f = Run("Reflection 1", 5))
+            {
+                Bitmap mirror = Drive.Get<Bitmap>(Drive.Get<object>(f, "thisReflection1"), "bmp2");
+                mirror.UnlockBits(mirror.LockBits(new Rectangle(0, 0, 10, 10), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb));
+            }
+        }
+
+        [Theory]
+        [InlineData("Reflection 2")]
+        [InlineData("Reflection 3")]
+        public void AReflectionRebuiltAtANewSizeLetsGoOfItsOldMirror(string name)
+        {
+            using (Form1 f = Run(name, 5))
+            {
+                object reflection = Drive.Get<object>(f, "this" + name.Replace(" ", ""));
+                Bitmap mirror = Drive.Get<Bitmap>(reflection, "bmpRotateStart");
+                Drive.Call(f, "pictureBox1_ClientSizeChanged", f.pictureBox1, EventArgs.Empty);
+                Assert.Throws<ArgumentException>(() => mirror.Width);
+                Drive.Tick(f, 5);
                 Assert.True(Drive.Count(Drive.Shown(f), c => Red(c) || Green(c)) > 500);
             }
         }
