@@ -56,7 +56,7 @@ namespace Pelberia
             public bool Update()
             {
                 if (f) return true;
-                if (fF) return false;
+                if (fF) { brush.Dispose(); brush2.Dispose(); return false; }
                 return true;
             }
 
@@ -204,6 +204,7 @@ namespace Pelberia
                 points[11].X = points[1].X;
                 points[11].Y = points[1].Y;
                 myForm.graph.DrawCurve(pn, points, 0f);
+                pn.Dispose();
             }
         }
 
@@ -217,6 +218,7 @@ namespace Pelberia
             try
             {
                 if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
+                if (myForm.graph != null) myForm.graph.Dispose();
                 myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 myForm.graph = Graphics.FromImage(myForm.bitmap);
                 myForm.graph.Clear(myForm.backColor);

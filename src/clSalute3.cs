@@ -32,6 +32,7 @@ namespace Pelberia
                     return;
                 }
 
+                if (myForm.graph != null) myForm.graph.Dispose();
                 myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 myForm.graph = Graphics.FromImage(myForm.bitmap);
                 myForm.graph.Clear(myForm.backColor);
@@ -147,6 +148,8 @@ namespace Pelberia
                 // если false  —  готов к удалению
                 if (fF)
                 {
+                    brush.Dispose();
+                    brush2.Dispose();
                     return false;
                 }
 
@@ -339,6 +342,7 @@ namespace Pelberia
                 rad1[11].Y = rad1[1].Y;
 
                 myForm.graph.DrawCurve(tempPen, rad1, 0);
+                tempPen.Dispose();
             }
         }
     }

@@ -37,6 +37,7 @@ namespace Pelberia
                 // running.
                 if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
 
+                if (myForm.graph != null) myForm.graph.Dispose();
                 //We will draw on a bitmap class and than display that
                 myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 //Create graphics class to add 
@@ -259,10 +260,11 @@ namespace Pelberia
                     // Рэндом
                     int temp = myForm.r.Next(2, 5);
                     // Прорисовать
-                    myForm.graph.FillEllipse(new System.Drawing.SolidBrush(tempColor),
-                        stars[i].pointX + stars[i].deltacenterX, // Координаты столбца
-                        (int)stars[i].pointY + stars[i].deltacenterY, // Координаты столбца
-                        temp, temp); // Размеры
+                    using (System.Drawing.SolidBrush brushStar = new System.Drawing.SolidBrush(tempColor))
+                        myForm.graph.FillEllipse(brushStar,
+                            stars[i].pointX + stars[i].deltacenterX, // Координаты столбца
+                            (int)stars[i].pointY + stars[i].deltacenterY, // Координаты столбца
+                            temp, temp); // Размеры
                 }
                 // Уменьшаем прозрачность
                 if (alpha > 0) alpha -= 0.4;
@@ -281,6 +283,8 @@ namespace Pelberia
                 // slightly different time each time.
                 int temp = myForm.r.Next(30, 60);
                 if (alpha > temp) return true;
+                // The burst is over and its slot is freed.
+                if (brushWork != null) brushWork.Dispose();
                 return false;
             }
 
@@ -321,6 +325,7 @@ namespace Pelberia
                 points[11].X = points[1].X;
                 points[11].Y = points[1].Y;
                 myForm.graph.DrawCurve(pen, points, 0f);
+                pen.Dispose();
             }
 
             /// <summary>
