@@ -67,7 +67,7 @@ namespace Pelberia {
                 vdFromBeginFlugX = myForm.r.Next(0, myForm.pictureBox1.Width+viMaxRains);
                 // Horizontal end point of the slanted path, shifted left by the picture height
                 // times the sine of the angle term.
-                viEndFlugX =(int)(vdFromBeginFlugX - (int)(myForm.pictureBox1.Height * Math.Sin(((double)viGrad+Math.PI)/180.0)));
+                viEndFlugX =(int)(vdFromBeginFlugX - (int)(myForm.pictureBox1.Height * Math.Sin((double)viGrad*Math.PI/180.0)));
                 vdFromBeginFlugY = 0;
 
                 viEndFlugY = myForm.r.Next(100, (int)Math.Sqrt(myForm.pictureBox1.Height * myForm.pictureBox1.Height
@@ -91,7 +91,7 @@ namespace Pelberia {
             public bool Update() {
                 // b holds the last drawn vertical position, so a drop expires once it has painted
                 // below viDown.
-                if (b > viDown) return false;
+                if (b > viDown) { brushWork.Dispose(); return false; }
                 return true;
             }
 
@@ -111,6 +111,7 @@ namespace Pelberia {
                     }
                 }
                 viJ++;
+                alpha -= deltaAlpha;
             }
         }
 
@@ -123,6 +124,7 @@ namespace Pelberia {
                 if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
                 // Recreates the shared drawing surface at the new picture size; drops are cleared
                 // because their paths were computed from the old size.
+                if (myForm.graph != null) myForm.graph.Dispose();
                 myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 myForm.graph = Graphics.FromImage(myForm.bitmap);
                 myForm.graph.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
@@ -199,9 +201,9 @@ namespace Pelberia {
                             // The background file is loaded from disk and disposed on every tick;
                             // a bad path is ignored and only the drops are drawn.
                             btm = new Bitmap(myForm.srgFilesSummer[myForm.viImageSummer]);
-                            ImageAttributes imA = new ImageAttributes();
-                            myForm.graph.DrawImage(btm, new Rectangle(0, 0, myForm.bitmap.Width, myForm.bitmap.Height),
-                                0, 0, btm.Width, btm.Height, GraphicsUnit.Pixel, imA);
+                            using (ImageAttributes imA = new ImageAttributes())
+                                myForm.graph.DrawImage(btm, new Rectangle(0, 0, myForm.bitmap.Width, myForm.bitmap.Height),
+                                    0, 0, btm.Width, btm.Height, GraphicsUnit.Pixel, imA);
                         }
                     } catch (Exception e) { }
                     if (btm != null) btm.Dispose();

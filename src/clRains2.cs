@@ -137,7 +137,7 @@ namespace Pelberia
                 viI++;
                 // Growth is one step per 8 ticks until the diameter reaches 10, then one step per
                 // 2 ticks. Larger drops slide faster: half the diameter at 4..6 gives 1 pixel per
-                // tick, 8..12 gives 3 or 5, and 13 or more gives 10.
+                // tick, 7..12 gives 3 or 5, and 13 or more gives 10.
                 if (viDiametr < 10)
                 {
                     if (viI % 8 == 0)
@@ -153,6 +153,7 @@ namespace Pelberia
                     case 6:
                         viY = viY + 1;
                         break;
+                    case 7:
                     case 8:
                     case 9:
                     case 10:
@@ -241,6 +242,13 @@ namespace Pelberia
                 viHeight = myForm.pictureBox1.Height;
                 if (viWidth < viMaxRains || viHeight < viMaxRains)
                     return;
+
+                // The previous rebuild's Graphics and bitmaps go; the picture box shows the old
+                // bitmap until the next tick, so that one stays.
+                if (grTransparent != null) grTransparent.Dispose();
+                if (graph != null) graph.Dispose();
+                if (bmpStart != null) bmpStart.Dispose();
+                if (bmHideWorkImage != null) bmHideWorkImage.Dispose();
 
                 if (myForm.viImageSummer != -1)
                 {
@@ -403,14 +411,16 @@ namespace Pelberia
                         viPovt = virgPoints[i, j,1];
                         if (viDlna == 1) //  Отображаем векторы
                         {
-                            graph.DrawLine(new Pen(clrs[rand.Next(clrs.Length)], rand.Next(2, 4)), i, j, i + 2, j + 2);
+                            using (Pen penStreak = new Pen(clrs[rand.Next(clrs.Length)], rand.Next(2, 4)))
+                                graph.DrawLine(penStreak, i, j, i + 2, j + 2);
                             continue;
                         }
                         
                         // Sparse random gray specks: roughly one cell out of about 5900 gets a
                         // short gray dash.
                         if (viCount % rand.Next(5900, 5999) == 0)
-                            graph.DrawLine(new Pen(Color.LightGray, rand.Next(1,3)), i, j, i + 2, j + 2);
+                            using (Pen penSpeck = new Pen(Color.LightGray, rand.Next(1,3)))
+                                graph.DrawLine(penSpeck, i, j, i + 2, j + 2);
                         
                         if (viDlna > 1 && viDlna < viMaxRains)   //Капли
                         {
@@ -427,7 +437,8 @@ namespace Pelberia
                                 
                                 // The red fill only marks the drop shape; the loop below replaces
                                 // each marked pixel with the original picture color.
-                                grTransparent.FillEllipse(new SolidBrush(Color.Red), i, j, viDlna - viPocaz, viDlna + viPocaz);   // Капля
+                                using (SolidBrush brushDrop = new SolidBrush(Color.Red))
+                                    grTransparent.FillEllipse(brushDrop, i, j, viDlna - viPocaz, viDlna + viPocaz);   // Капля
                                 for (int y1 = i; y1 < i + (viDlna - viPocaz); y1++)
                                 {
                                     for (int x1 = j; x1 < j + (viDlna + viPocaz); x1++)
@@ -462,6 +473,7 @@ namespace Pelberia
             }
             catch (Exception)
             {
+                fBlock = false;
             }
         }
 

@@ -180,6 +180,7 @@ namespace Pelberia
                 }
                 if (myForm.pictureBox1.Width > 100 && myForm.pictureBox1.Height > 100)
                 {
+                    if (myForm.graph != null) myForm.graph.Dispose();
                     myForm.bitmap = new Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                     myForm.graph = Graphics.FromImage(myForm.bitmap);
                     myForm.graph.Clear(myForm.backColor);

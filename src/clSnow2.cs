@@ -86,7 +86,8 @@ namespace Pelberia
                 else if (viGde % 3 == 1) // сложная фигура
                 {
                     // A new 2-pixel pen is built on every call to Paint.
-                    DrawSnow(System.Drawing.Brushes.White, new System.Drawing.Pen(System.Drawing.Brushes.White, 2));
+                    using (System.Drawing.Pen penCross = new System.Drawing.Pen(System.Drawing.Brushes.White, 2))
+                        DrawSnow(System.Drawing.Brushes.White, penCross);
                 }
                 else // Просто точка
                 {
@@ -117,7 +118,13 @@ namespace Pelberia
             {
                 // Only the bottom edge counts; a flake that drifts off the left or right side
                 // stays in its slot until it passes the height.
-                if (viY > myForm.pictureBox1.Height) return false;
+                if (viY > myForm.pictureBox1.Height)
+                {
+                    // The flake leaves its slot, and its template goes with it.
+                    grsmoll.Dispose();
+                    bmsmoll.Dispose();
+                    return false;
+                }
                 return true;
             }
 
@@ -192,6 +199,7 @@ namespace Pelberia
                 // A tension of 0 makes DrawCurve draw straight segments, and the pen is as wide as
                 // rad, so small stars look like filled blobs.
                 myForm.graph.DrawCurve(pen, points, 0f);
+                pen.Dispose();
             }
         }
 
@@ -215,6 +223,7 @@ namespace Pelberia
                 // they are.
                 if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100) return;
 
+                if (myForm.graph != null) myForm.graph.Dispose();
                 //We will draw on a bitmap class and than display that
                 myForm.bitmap = new System.Drawing.Bitmap(myForm.pictureBox1.Width, myForm.pictureBox1.Height);
                 //Create graphics class to add 
@@ -277,7 +286,7 @@ namespace Pelberia
                         else
                         {
                             // Dots are 1..9 in diameter and start anywhere from 1 to half the
-                            // width down, not only near the top.
+                            // height down, not only near the top.
                             snowflake[no1] = new SnowFlake(myForm.r.Next(1, 10), // diameter
                                                                                  // movement speed:
                                                     myForm.r.Next(2, 7),
@@ -286,7 +295,7 @@ namespace Pelberia
                                                     // x axis position
                                                     myForm.r.Next(XposStart),
                                 // y axis position
-                                                myForm.r.Next(1, XposStart / 2), myForm, vigde);
+                                                myForm.r.Next(1, myForm.pictureBox1.Height / 2), myForm, vigde);
                         break;
                         }
                     }

@@ -65,7 +65,8 @@ namespace Pelberia
       graphMove.FillEllipse(System.Drawing.Brushes.White, 0, 0, 50, 50);
       // A disc in the background colour offset by (15, 10) cuts a crescent out of the white disc;
       // crescent pixels are found by comparing with the corner colour.
-      graphMove.FillEllipse(new System.Drawing.SolidBrush(myForm.backColor), 15, 10, 50, 50);
+      using (System.Drawing.SolidBrush brushSky = new System.Drawing.SolidBrush(myForm.backColor))
+        graphMove.FillEllipse(brushSky, 15, 10, 50, 50);
       graphMove.Dispose();
       System.Drawing.Color colorSky = bitmapMove.GetPixel(0, 0);
       System.Drawing.Color colorMove = Color.FromArgb(myForm.r.Next(220, 255), myForm.r.Next(220, 255), myForm.r.Next(200, 255));
@@ -75,11 +76,14 @@ namespace Pelberia
           Color cl1 = bitmapMove.GetPixel(i, j);
           if (cl1 != colorSky)
           {
+            p1.Dispose();
             p1 = new System.Drawing.Pen(colorMove);
             if(myForm.viMove>=0)
               vLineDraw(p1, X - myForm.viMove + i, 10 + j, X - myForm.viMove + i+1, 10 + j+1);
           }
         }
+      p1.Dispose();
+      bitmapMove.Dispose();
       // With the +2 above, the moon moves one pixel per frame overall.
       myForm.viMove--;
       for (int j = 0; j < Ymax3; j++)
@@ -119,7 +123,8 @@ namespace Pelberia
               myPointStar1[j, i].cl, 4.5f, ((i * 5) + (j * 10)) % 360);
         }
       vDrawOver();
-      myForm.bufferedGraphics.Render(System.Drawing.Graphics.FromHwnd(myForm.pictureBox1.Handle));
+      using (System.Drawing.Graphics graphBox = System.Drawing.Graphics.FromHwnd(myForm.pictureBox1.Handle))
+        myForm.bufferedGraphics.Render(graphBox);
     }
     /// <summary>
     /// Draws over the finished sky before the frame is shown; the stars alone draw nothing more.
@@ -161,6 +166,7 @@ namespace Pelberia
       arrPoint[11].Y = arrPoint[1].Y;
       // Рисуем линии
       myForm.graph.DrawCurve(pen1, arrPoint, 0);
+      pen1.Dispose();
     }
 
     /// <summary>
