@@ -108,6 +108,9 @@ namespace Pelberia
           viWidth--;
         while (viHeight % 2 != 0)
           viHeight--;
+        // The previous picture goes; the picture box shows the old bitmapWork until the next
+        // tick, so that one stays.
+        if (bmpStart != null) bmpStart.Dispose();
         bmpStart = new System.Drawing.Bitmap(viWidth, viHeight);
         graphWork = System.Drawing.Graphics.FromImage(bmpStart);
         graphWork.DrawImage(myBitmap, new System.Drawing.Rectangle(0, 0, viWidth, viHeight), 0, 0, myBitmap.Width,
