@@ -31,10 +31,9 @@ namespace Pelberia
         /// </summary>
         private int viSpeed = 1;
         /// <summary>
-        /// Normal-window geometry: a is width, b height, c top and d left, as read and written by
-        /// iRegistry and applied by vNorm.
+        /// Normal-window geometry, as read and written by iRegistry and applied by vNorm.
         /// </summary>
-        private int a = 800, b = 600, c = 200, d = 400;
+        private int viWidth = 800, viHeight = 600, viTop = 200, viLeft = 400;
 
         private Point start_point = new Point(0, 0);
         private bool draggable = true;
@@ -106,7 +105,7 @@ namespace Pelberia
             // viSpeed comes from the registry by now, so the interval and the rate label show the
             // saved speed.
             this.timer1.Interval = viSpeed;
-            tb2.Text = ((float)(1000F / viSpeed)).ToString("00.0");
+            tb2.Text = (1000F / viSpeed).ToString("00.0");
 
             timer1.Enabled = true;
 
@@ -339,13 +338,13 @@ namespace Pelberia
                             {
                                 // Numbers are written through SetValue with int arguments, so they
                                 // are stored as DWORD and read back by a direct cast.
-                                case "width": a = (int)rkApp.GetValue(@"width"); break;
+                                case "width": viWidth = (int)rkApp.GetValue(@"width"); break;
 
-                                case "height": b = (int)rkApp.GetValue(@"height"); break;
+                                case "height": viHeight = (int)rkApp.GetValue(@"height"); break;
 
-                                case "top": c = (int)rkApp.GetValue(@"top"); break;
+                                case "top": viTop = (int)rkApp.GetValue(@"top"); break;
 
-                                case "left": d = (int)rkApp.GetValue(@"left"); break;
+                                case "left": viLeft = (int)rkApp.GetValue(@"left"); break;
 
                                 case "viSpeed": viSpeed = (int)rkApp.GetValue(@"viSpeed"); break;
 
@@ -375,9 +374,9 @@ namespace Pelberia
 
                         // A remembered window smaller than 800x600 is replaced by 1000x800 at top
                         // 100, left 100.
-                        if (a < 800 || b < 600)
+                        if (viWidth < 800 || viHeight < 600)
                         {
-                            a = 1000; b = 800; c = 100; d = 100;
+                            viWidth = 1000; viHeight = 800; viTop = 100; viLeft = 100;
                         }
 
                         // The saved full-screen state is applied before the effect is selected.
@@ -701,7 +700,7 @@ namespace Pelberia
                 }
             }
             // The shown rate is ticks per second: 1000/40 gives "25.0" and 1000/200 gives "05.0".
-            tb2.Text = ((float)(1000F / viSpeed)).ToString("00.0");
+            tb2.Text = (1000F / viSpeed).ToString("00.0");
 
             timer1.Interval = viSpeed;
 
@@ -737,7 +736,7 @@ namespace Pelberia
                 if (viSpeed > 200) { viSpeed = 200; }
             }
 
-            tb2.Text = ((float)(1000F / viSpeed)).ToString("00.0");
+            tb2.Text = (1000F / viSpeed).ToString("00.0");
 
             timer1.Interval = viSpeed;
 
@@ -831,10 +830,10 @@ namespace Pelberia
         {
             WindowState = FormWindowState.Normal;
             viFullScreen = 0;
-            this.Width = a;
-            this.Height = b;
-            this.Top = c;
-            this.Left = d;
+            this.Width = viWidth;
+            this.Height = viHeight;
+            this.Top = viTop;
+            this.Left = viLeft;
         }
 
         /// <summary>
@@ -1082,7 +1081,6 @@ namespace Pelberia
                 if (graph != null) graph.Dispose();
                 if (bufferedGraphics != null) bufferedGraphics.Dispose();
                 if (graphForm != null) graphForm.Dispose();
-                context = null;
                 context = BufferedGraphicsManager.Current;
                 context.MaximumBuffer = new Size(pictureBox1.Width, pictureBox1.Height);
                 graphForm = CreateGraphics();
