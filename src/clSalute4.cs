@@ -107,10 +107,6 @@ namespace Pelberia
             /// The rise starts at the bottom edge and ends at (viEndFlugX, viEndFlugY).
             /// </summary>
             private double vdFromBeginFlugY = 0.0;
-            /// <summary>
-            /// The names are swapped: vdStepFlugY holds the x step and vdStepFlugX the y step;
-            /// Paint uses them that way round, so the path is right.
-            /// </summary>
             private double vdStepFlugX = 0.0;
             private double vdStepFlugY = 0.0;
             private double vdStartSparks = 0.0;
@@ -157,8 +153,8 @@ namespace Pelberia
                 // Next then throws an error.
                 viEndFlugY = myForm.r.Next(10, myForm.pictureBox1.Height - 50);
                 // Шаг полета:
-                vdStepFlugY = (viEndFlugX - vdFromBeginFlugX) / 200;
-                vdStepFlugX = (viEndFlugY - vdFromBeginFlugY) / 200;
+                vdStepFlugX = (viEndFlugX - vdFromBeginFlugX) / 200;
+                vdStepFlugY = (viEndFlugY - vdFromBeginFlugY) / 200;
                 // These three values are set but not read anywhere in this class.
                 vdStartSparks = myForm.r.Next(1, 10) + viMaxFire;
                 vdStopSparks = myForm.r.Next(1, 50) + 50;
@@ -186,8 +182,8 @@ namespace Pelberia
                     // is.
                     f = true;
                     // Полет
-                    int x = (int)(vdFromBeginFlugX + (vdStepFlugY * viJ));
-                    int y = (int)(vdFromBeginFlugY + (vdStepFlugX * viJ));
+                    int x = (int)(vdFromBeginFlugX + (vdStepFlugX * viJ));
+                    int y = (int)(vdFromBeginFlugY + (vdStepFlugY * viJ));
 
                     myForm.graph.FillEllipse(
                         brushWork,
