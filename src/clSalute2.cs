@@ -14,7 +14,7 @@ namespace Pelberia
         /// Also the length of the point array in vDravStar, which writes indexes 0 to 11.
         /// </summary>
         private const int viMaxFire = 12;
-        private FireWork[] fireworks = new FireWork[12];
+        private FireWork[] fireworks = new FireWork[viMaxFire];
         /// <summary>
         /// The stages follow viJ. The rocket rises for 80 ticks and sparkles at the top until 125.
         /// Rings then grow until viK reaches viKMax, and finally a circle of stars fades until viM

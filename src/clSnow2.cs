@@ -303,7 +303,7 @@ namespace Pelberia
 
 
                 // one more snow flake is added, looking for an empty space from the end of the array:
-                for (int no2 = 200 - 1; no2 > 0; no2--)
+                for (int no2 = viMaxFlake - 1; no2 > 0; no2--)
                 {
                     if (snowflake[no2] == null)
                     {
