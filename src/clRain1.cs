@@ -39,11 +39,10 @@ namespace Pelberia {
 
             double vdDiam = 10.0;
             int viGrad = 30;
-            float a = 1;
-            float b = 1;
-            float c = 1;
-            float d = 1;
-            float e = 1;
+            float vfDotX = 1;
+            float vfDotY = 1;
+            float vfDotSize = 1;
+            float vfDotsEnd = 1;
             double alpha = 1;
             double deltaAlpha = 0.1;
 
@@ -89,9 +88,9 @@ namespace Pelberia {
             }
 
             public bool Update() {
-                // b holds the last drawn vertical position, so a drop expires once it has painted
-                // below viDown.
-                if (b > viDown) { brushWork.Dispose(); return false; }
+                // vfDotY holds the last drawn vertical position, so a drop expires once it has
+                // painted below viDown.
+                if (vfDotY > viDown) { brushWork.Dispose(); return false; }
                 return true;
             }
 
@@ -100,14 +99,14 @@ namespace Pelberia {
                 using (Brush br = new SolidBrush(c)) {
                     // Draws a random run of up to 10 dots starting at step viJ; each step advances
                     // half of the X and Y step per index.
-                    e = myForm.r.Next(viJ, viJ + 10);
-                    for (int i = viJ; i < e; i++) {
-                        a = (float)(vdFromBeginFlugX + vdStepFlugX * i / 2.0);
+                    vfDotsEnd = myForm.r.Next(viJ, viJ + 10);
+                    for (int i = viJ; i < vfDotsEnd; i++) {
+                        vfDotX = (float)(vdFromBeginFlugX + vdStepFlugX * i / 2.0);
 
-                        b = (float)(vdFromBeginFlugY + (vdStepFlugY * i)/2.0);
+                        vfDotY = (float)(vdFromBeginFlugY + (vdStepFlugY * i)/2.0);
                         
-                        d = myForm.r.Next(2, 5);
-                        myForm.graph.FillEllipse(br, (int)a, (int)b, d, d);
+                        vfDotSize = myForm.r.Next(2, 5);
+                        myForm.graph.FillEllipse(br, (int)vfDotX, (int)vfDotY, vfDotSize, vfDotSize);
                     }
                 }
                 viJ++;

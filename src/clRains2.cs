@@ -44,8 +44,8 @@ namespace Pelberia
             double vdStepFlugX;
             int viEndFlugX;
             int viEndFlugY;
-            float a;
-            float b;
+            float vfStreakX;
+            float vfStreakY;
             
             /// <summary>
             /// The streak starts above the top edge, 100..width+99 across, and slants 30 degrees
@@ -96,15 +96,15 @@ namespace Pelberia
                 {
                     for (int i = viJ; i < Frq; i++)
                     {
-                        a = (float)(vdBeginFlugX + vdStepFlugX * i);
-                        b = (float)(vdBeginFlugY + vdStepFlugY * i);
+                        vfStreakX = (float)(vdBeginFlugX + vdStepFlugX * i);
+                        vfStreakY = (float)(vdBeginFlugY + vdStepFlugY * i);
 
-                        if (a > 0 && a < viWidth && b > 0 && b <= viEndFlugY && b < viHeight)
-                            virgPoints[(int)a, (int)b,0] = 1;
+                        if (vfStreakX > 0 && vfStreakX < viWidth && vfStreakY > 0 && vfStreakY <= viEndFlugY && vfStreakY < viHeight)
+                            virgPoints[(int)vfStreakX, (int)vfStreakY,0] = 1;
                     }
                     // The streak passed its stop height, so the next call switches to the drop
                     // phase.
-                    if (b > viEndFlugY)
+                    if (vfStreakY > viEndFlugY)
                     {
                         viJ = 80;
                         return;
@@ -116,8 +116,8 @@ namespace Pelberia
                 {
                     // Clamps to the grid so that the index arithmetic later on stays inside
                     // virgPoints.
-                    viY = (int)b;
-                    viX = (int)a;
+                    viY = (int)vfStreakY;
+                    viX = (int)vfStreakX;
                     if (viX < 0)
                         viX = 0;
                     if (viX >= viWidth - 1)

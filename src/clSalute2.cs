@@ -43,8 +43,8 @@ namespace Pelberia
             private double vdL;
             private double vdLGr;
             private bool fF;
-            private int a;
-            private int b;
+            private int viRocketX;
+            private int viRocketY;
             private double alpha = 1d;
             private Color[] clrs = new Color[] { Color.Red, Color.Blue, Color.Yellow, Color.Magenta, Color.Green, Color.Orange, Color.LightPink, Color.Cyan, Color.White };
             private TimeSpan ts = new TimeSpan();
@@ -66,9 +66,9 @@ namespace Pelberia
                 {
                     f = true;
                     // After 80 steps of delaX and delaY the rocket reaches exactly cx, cy.
-                    a = (int)(beginFlugX + delaX * (viJ + 1));
-                    b = (int)(beginFlugY + delaY * (viJ + 1));
-                    myForm.graph.FillEllipse(Brushes.Red, a - 4, b - 4, 8, 8);
+                    viRocketX = (int)(beginFlugX + delaX * (viJ + 1));
+                    viRocketY = (int)(beginFlugY + delaY * (viJ + 1));
+                    myForm.graph.FillEllipse(Brushes.Red, viRocketX - 4, viRocketY - 4, 8, 8);
                     viJ += 1;
                     dt = DateTime.Now;
                 }

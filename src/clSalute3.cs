@@ -130,8 +130,8 @@ namespace Pelberia
             private double vdL;
             private double vdLGr;
             private bool fF;
-            private int a;
-            private int b;
+            private int viRocketX;
+            private int viRocketY;
 
             /// <summary>
             /// Update only reports state, while Paint advances it. A firework that finishes during
@@ -169,9 +169,9 @@ namespace Pelberia
 
                     // Each step is one eightieth of the distance, so the frame with viJ at 79
                     // lands exactly on (cx, cy).
-                    a = (int)(beginFlugX + (delaX * (viJ + 1)));
-                    b = (int)(beginFlugY + (delaY * (viJ + 1)));
-                    myForm.graph.FillEllipse(Brushes.Red, a - 4, b - 4, 8, 8);
+                    viRocketX = (int)(beginFlugX + (delaX * (viJ + 1)));
+                    viRocketY = (int)(beginFlugY + (delaY * (viJ + 1)));
+                    myForm.graph.FillEllipse(Brushes.Red, viRocketX - 4, viRocketY - 4, 8, 8);
 
                     viJ++;
 
