@@ -21,7 +21,7 @@ namespace Pelberia
         private int viSY1;
         private Rectangle rect1, rect2;
         private int viWidth = 800;
-        private int vHeight = 600;
+        private int viHeight = 600;
         private Brush bruch1 = Brushes.Black;
         private Brush bruch2 = Brushes.White;
         private double vfDelta = 40;
@@ -60,7 +60,7 @@ namespace Pelberia
             // Rows are drawn in pairs, below and above the center, and each row is extended to
             // both sides of viSX. One extra tile beyond each half of the screen keeps the edges
             // covered as the size changes.
-            for (viI = 0; viI * vfDelta < vHeight / 2 + vfDelta; viI++)
+            for (viI = 0; viI * vfDelta < viHeight / 2 + vfDelta; viI++)
             {
                 // Odd rows are shifted by one tile so that colors alternate vertically.
                 if (viI % 2 == 0)
@@ -123,15 +123,15 @@ namespace Pelberia
             if (myForm.pictureBox1.Width < 100 || myForm.pictureBox1.Height < 100)
                 return;
             viWidth = x;
-            vHeight = y;
+            viHeight = y;
             if (myForm.graph != null) myForm.graph.Dispose();
             if (bruch1 != Brushes.Black) bruch1.Dispose();
-            myForm.bitmap = new Bitmap(viWidth, vHeight);
+            myForm.bitmap = new Bitmap(viWidth, viHeight);
             myForm.graph = Graphics.FromImage(myForm.bitmap);
             myForm.graph.Clear(myForm.backColor);
             vfDelta = 40;
             viStartX = viWidth / 2 - (int)vfDelta / 2;
-            viStartY = vHeight / 2 - (int)vfDelta / 2;
+            viStartY = viHeight / 2 - (int)vfDelta / 2;
             viKuda = 0;
             bruch1 = new SolidBrush(myForm.backColor);
         }

@@ -87,20 +87,20 @@ namespace Pelberia
           fBlock = false;
           return;
         }
-        float SijeT = 0;
+        float flK = 0;
         // Leaves a 100 pixel margin in height; with a box 600 high and a picture 1000 high, the
         // scale is 0.5 and both sides halve.
         if (viHeight > myForm.pictureBox1.Height - 100 && (myForm.pictureBox1.Height - 100) > 0)
         {
-          SijeT = (float)((myForm.pictureBox1.Height - 100) / (float)viHeight);
-          viHeight = (int)(viHeight * SijeT);
-          viWidth = (int)(viWidth * SijeT);
+          flK = (float)((myForm.pictureBox1.Height - 100) / (float)viHeight);
+          viHeight = (int)(viHeight * flK);
+          viWidth = (int)(viWidth * flK);
         }
         if (viWidth > myForm.pictureBox1.Width)
         {
-          SijeT = (float)myForm.pictureBox1.Width / (float)viWidth;
-          viHeight = (int)(viHeight * SijeT);
-          viWidth = (int)(viWidth * SijeT);
+          flK = (float)myForm.pictureBox1.Width / (float)viWidth;
+          viHeight = (int)(viHeight * flK);
+          viWidth = (int)(viWidth * flK);
         }
         myForm.pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
         // Even sizes keep the mirrored halves of the cone symmetric about the centre column.

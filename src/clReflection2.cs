@@ -29,8 +29,8 @@ namespace Pelberia
         /// rows from the bottom of the rippled mirror.
         /// </summary>
         private int viNumFrames = 24;
-        private double viDamping = 1;
-        private double m_nWaveHeight = 100;
+        private double vdDamping = 1;
+        private double vdWaveHeight = 100;
         static Bitmap bmpStart { get; set; }
         private Bitmap bitmap { get; set; }
         ImageAttributes imageattributes = new ImageAttributes();
@@ -199,11 +199,11 @@ namespace Pelberia
 
                     for (int y = 0; y < height; y++)
                     {
-                        // The amplitude is rippleRatio / viDamping scaled by (y + m_nWaveHeight) /
+                        // The amplitude is rippleRatio / vdDamping scaled by (y + vdWaveHeight) /
                         // height, so shifts grow toward the bottom. For a 300-row mirror with
                         // ratio 6, the top row moves at most 2 rows and the bottom row at most 7.
                         // The y + 1 keeps the divisor above zero.
-                        ripple = (int)((rippleRatio / viDamping) * Math.Sin(rippleRatio * (height - y) / (y + 1) + angle) * (y + m_nWaveHeight) / height);
+                        ripple = (int)((rippleRatio / vdDamping) * Math.Sin(rippleRatio * (height - y) / (y + 1) + angle) * (y + vdWaveHeight) / height);
                         // Rows nearer the top than the ripple distance are copied unshifted. A
                         // negative ripple samples from below.
                         int srcIndex = (y < ripple) ? y : y - ripple;

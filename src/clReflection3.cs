@@ -16,9 +16,9 @@ namespace Pelberia
 		private int viRippleGranularity = 100;
 		public Random r = new Random(DateTime.Now.Millisecond);
 		int viNumFrames = 40;
-		double viDamping = 1;
+		double vdDamping = 1;
 		public bool fBlock = false;
-		double viWaveHeight = 100;
+		double vdWaveHeight = 100;
 
 		private int viI { get; set; }
 		private int viJ { get; set; }
@@ -65,11 +65,11 @@ namespace Pelberia
 					fBlock = false;
 					return;
 				}
-				var zstrfile = myForm.srgFilesSummer[myForm.viImageSummer];
+				var fileName = myForm.srgFilesSummer[myForm.viImageSummer];
 
-				if (!String.IsNullOrEmpty(zstrfile))
+				if (!String.IsNullOrEmpty(fileName))
 				{
-					Bitmap bmptempStart = new Bitmap(zstrfile);					
+					Bitmap bmptempStart = new Bitmap(fileName);					
 					// The previous rebuild's Graphics and bitmaps go; the picture box shows the old
 					// bitmap until the next tick, so that one stays.
 					if (graph != null) graph.Dispose();
@@ -217,7 +217,7 @@ namespace Pelberia
 							// Horizontal offset for this column; the cosine phase advances with
 							// viJ so the ripple moves each tick. d is integer division, so a width
 							// under viRippleGranularity (100) gives d = 0 and no ripple at all.
-							off = (int)(d / viDamping * Math.Cos(d * (viStride - col) / (double)(col + 1) + dbphase) * (col + viWaveHeight) / (double)viStride);
+							off = (int)(d / vdDamping * Math.Cos(d * (viStride - col) / (double)(col + 1) + dbphase) * (col + vdWaveHeight) / (double)viStride);
 							// Clamp the source column into 0..viStride-1, falling back to the
 							// column itself, so the read from oldRef never leaves the row.
 							xx = col < off ? col : col - off;

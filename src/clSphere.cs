@@ -95,22 +95,22 @@ namespace Pelberia
                     return;
                 }
 
-                float viKoef = (float)0;
+                float flK = (float)0;
                 // The height is fitted to the box with a 100-pixel margin. The check that the box
                 // minus 100 is positive keeps the scale factor from turning zero or negative.
                 if ((viHeight) > myForm.pictureBox1.Height - 100 && myForm.pictureBox1.Height - 100 > 0)
                 {
-                    viKoef = (float)(myForm.pictureBox1.Height - 100) / (viHeight);
-                    viHeight = (int)(viHeight * viKoef);
-                    viWidth = (int)(viWidth * viKoef);
+                    flK = (float)(myForm.pictureBox1.Height - 100) / (viHeight);
+                    viHeight = (int)(viHeight * flK);
+                    viWidth = (int)(viWidth * flK);
                 }
                 // The width is fitted after the height, so a wide picture is scaled down a second
                 // time and keeps its proportions.
                 if ((viWidth) > myForm.pictureBox1.Width)
                 {
-                    viKoef = (float)myForm.pictureBox1.Width / (viWidth);
-                    viHeight = (int)(viHeight * viKoef);
-                    viWidth = (int)(viWidth * viKoef);
+                    flK = (float)myForm.pictureBox1.Width / (viWidth);
+                    viHeight = (int)(viHeight * flK);
+                    viWidth = (int)(viWidth * flK);
                 }
                 myForm.pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
 
@@ -179,10 +179,10 @@ namespace Pelberia
 // -----------Готовим ресурсы для визуализации.........
 
                 // определяем стороны картинки.
-                double viChords = (double)bmpStart.Height / Math.PI;
+                double vdChords = (double)bmpStart.Height / Math.PI;
                 // Every later size depends on radius: the work square, virgPoints, viLength and
                 // the output buffer.
-                radius = (int)viChords; //   виртуальный радиус.
+                radius = (int)vdChords; //   виртуальный радиус.
                 bitmapWork = new Bitmap(2 * radius, 2 * radius); // квадрат для прорисовки
                 graphWork = Graphics.FromImage(bitmapWork);
 
@@ -201,16 +201,16 @@ namespace Pelberia
                 // массив, результат обратного преобразования - длина дуг окружностей. 4*(pi*a*b+(a-b)^2)/(a+b) = для эллипса.
                 int[] firgLengthEllips = new int[radius];
 
-                double viKoefH = 0.0;
+                double vdKoefH = 0.0;
                 for (int i = 0; i < radius; i++)
                 {
                     // проверим дуги эллипсов.
                     firgLengthEllips[i] = (int)(4 * (Math.PI * i * radius + (radius - i) * (radius - i)) / (radius + i));
 
-                    viKoefH = 3.0 * (radius - i) * (radius - i) / ((radius + i) * (radius + i));
+                    vdKoefH = 3.0 * (radius - i) * (radius - i) / ((radius + i) * (radius + i));
                     // This is a second perimeter estimate for the same ellipse, and the larger of
                     // the two is kept.
-                    viLength[i] = (int)(Math.PI * (i + radius) * (1.0 + viKoefH / (10.0 + Math.Sqrt(4.0 - viKoefH))));
+                    viLength[i] = (int)(Math.PI * (i + radius) * (1.0 + vdKoefH / (10.0 + Math.Sqrt(4.0 - vdKoefH))));
 
                     // выберем длину дуги 
                     if (viLength[i] < firgLengthEllips[i])
