@@ -92,7 +92,7 @@ namespace Pelberia
         // scale is 0.5 and both sides halve.
         if (viHeight > myForm.pictureBox1.Height - 100 && (myForm.pictureBox1.Height - 100) > 0)
         {
-          flK = (float)((myForm.pictureBox1.Height - 100) / (float)viHeight);
+          flK = (myForm.pictureBox1.Height - 100) / (float)viHeight;
           viHeight = (int)(viHeight * flK);
           viWidth = (int)(viWidth * flK);
         }
@@ -154,7 +154,7 @@ namespace Pelberia
             brgPixelsL[i, j] = bmpBytesSource[i * 4 + j * viWidth * 4 + 3];
           }
         //
-        double dRadius = ((float)viWidth / (2 * Math.PI));
+        double dRadius = viWidth / (2 * Math.PI);
         radius = (int)dRadius;
         while (radius % 2 != 0)
           radius--;

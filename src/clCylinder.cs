@@ -90,13 +90,13 @@ namespace Pelberia
                 // less, so the flK scale is never zero or negative.
                 if (viHeight > myForm.pictureBox1.Height - 100 && myForm.pictureBox1.Height-100 > 0)
                 {
-                    flK = (float)((myForm.pictureBox1.Height - 100.0f) / viHeight);
+                    flK = (myForm.pictureBox1.Height - 100.0f) / viHeight;
                     viHeight = (int)(viHeight * flK);
                     viWidth = (int)(viWidth * flK);
                 }
                 if (viWidth > myForm.pictureBox1.Width)
                 {
-                    flK = (float)(((float)myForm.pictureBox1.Width) / viWidth);
+                    flK = (float)myForm.pictureBox1.Width / viWidth;
                     viHeight = (int)(viHeight * flK);
                     viWidth = (int)(viWidth * flK);
                 }
@@ -156,7 +156,7 @@ namespace Pelberia
                 // pixels, where R = 255.
                 graphFore.Clear(Color.Blue);
 
-                graphFore.DrawEllipse(new Pen(Color.FromArgb(255, 0, 0), 1), 0, 0, 2 * (int)radA - 1, (int)(2 * radB1-1));
+                graphFore.DrawEllipse(new Pen(Color.FromArgb(255, 0, 0), 1), 0, 0, 2 * (int)radA - 1, 2 * radB1-1);
                 List<int> pointXBack = new List<int>();
                 List<int> pointYBack = new List<int>();
                 List<int> pointXFore = new List<int>();
@@ -245,8 +245,8 @@ namespace Pelberia
                 //-----------очистить--------------------
                 graphFore.Clear(myForm.backColor);
                 int viWorkWidth = 2 * (int)radA;
-                bmpBytesFore = new Byte[(int)(viWorkWidth * 4 * (viHeight + 2 * radB1))];
-                bmpBytesBack = new Byte[(int)(viWorkWidth * 4 * (viHeight + 2 * radB1))];
+                bmpBytesFore = new Byte[viWorkWidth * 4 * (viHeight + 2 * radB1)];
+                bmpBytesBack = new Byte[viWorkWidth * 4 * (viHeight + 2 * radB1)];
                 int viCorrection = 0;
                 int viIndex = 0;
 
@@ -291,10 +291,10 @@ namespace Pelberia
                             if (viCorrection >= (bitmapWorkFore.Height-2*radB1)) continue;
                             // The front face scrolls by viI, and the modulo wraps it back around
                             // the source width.
-                            bmpBytesFore[viIndex] = (byte)brgPixelsB[(w + viI) % viWidth, viCorrection];
-                            bmpBytesFore[viIndex + 1] = (byte)brgPixelsG[(w + viI) % viWidth, viCorrection];
-                            bmpBytesFore[viIndex + 2] = (byte)brgPixelsR[(w + viI) % viWidth, viCorrection];
-                            bmpBytesFore[viIndex + 3] = (byte)brgPixelsL[(w + viI) % viWidth, viCorrection];
+                            bmpBytesFore[viIndex] = brgPixelsB[(w + viI) % viWidth, viCorrection];
+                            bmpBytesFore[viIndex + 1] = brgPixelsG[(w + viI) % viWidth, viCorrection];
+                            bmpBytesFore[viIndex + 2] = brgPixelsR[(w + viI) % viWidth, viCorrection];
+                            bmpBytesFore[viIndex + 3] = brgPixelsL[(w + viI) % viWidth, viCorrection];
                         }
                         catch (Exception excThis)
                         { }

@@ -66,7 +66,7 @@ namespace Pelberia {
                 vdFromBeginFlugX = myForm.r.Next(0, myForm.pictureBox1.Width+viMaxRains);
                 // Horizontal end point of the slanted path, shifted left by the picture height
                 // times the sine of the angle term.
-                viEndFlugX =(int)(vdFromBeginFlugX - (int)(myForm.pictureBox1.Height * Math.Sin((double)viGrad*Math.PI/180.0)));
+                viEndFlugX =(int)(vdFromBeginFlugX - (int)(myForm.pictureBox1.Height * Math.Sin(viGrad*Math.PI/180.0)));
                 vdFromBeginFlugY = 0;
 
                 viEndFlugY = myForm.r.Next(100, (int)Math.Sqrt(myForm.pictureBox1.Height * myForm.pictureBox1.Height
@@ -160,7 +160,7 @@ namespace Pelberia {
                 // from the end of the pool.
                 for (int i = 0; i < viMaxRains; i++) {
                     if (rains[i] == null) {
-                        rains[i] = new Rains((double)myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
+                        rains[i] = new Rains(myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
                         rains[i].viJ = 0;
                         break;
                     }
@@ -168,7 +168,7 @@ namespace Pelberia {
                 
                 for (int i = 0; i < viMaxRains; i++) {
                     if (rains[i] == null) {
-                        rains[i] = new Rains((double)myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
+                        rains[i] = new Rains(myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
                         rains[i].viJ = 0;
                         break;
                     }
@@ -176,7 +176,7 @@ namespace Pelberia {
 
                 for (int i = viMaxRains - 1; i >= 0; i--) {
                     if (rains[i] == null) {
-                        rains[i] = new Rains((double)myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
+                        rains[i] = new Rains(myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
                         rains[i].viJ = 0;
                         break;
                     }
@@ -184,7 +184,7 @@ namespace Pelberia {
 
                 for (int i = viMaxRains - 1; i >= 0; i--) {
                     if (rains[i] == null) {
-                        rains[i] = new Rains((double)myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
+                        rains[i] = new Rains(myForm.r.NextDouble() * 2.0 + 1, myForm, viI);
                         rains[i].viJ = 0;
                         break;
                     }

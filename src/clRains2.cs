@@ -449,7 +449,7 @@ namespace Pelberia
                                             b = brgPixels[y1 * 4 + x1 * (viWidth * 4)];
                                             g = brgPixels[y1 * 4 + x1 * (viWidth * 4) + 1];
                                             r = brgPixels[y1 * 4 + x1 * (viWidth * 4) + 2];
-                                            bmpStart.SetPixel(y1, x1, Color.FromArgb((int)r, (int)g, (int)b));
+                                            bmpStart.SetPixel(y1, x1, Color.FromArgb(r, g, b));
                                         }
                                     }
                                 }

@@ -220,7 +220,7 @@ namespace Pelberia
                 if (viK < viKMax)
                 {
                     // вычисляем радиус
-                    vdR = Math.Sqrt((double)(2 * ((4 + (8 * viK)) * (4 + (8 * viK)))));
+                    vdR = Math.Sqrt(2 * ((4 + (8 * viK)) * (4 + (8 * viK))));
                     // The radius is (4 + 8k) · √2 / 2, about 0.707 · (4 + 8k). Ring 0 is about 2.8
                     // pixels and ring 10 about 59.4.
                     vdR = vdR / 2; /* это радиус сфер вокруг центра */

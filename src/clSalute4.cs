@@ -216,10 +216,10 @@ namespace Pelberia
                         int vi = (i * myForm.r.Next(10, viMaxFire))%360;
                         // Starting distance from the centre is 2..34 pixels.
                         double vd = myForm.r.NextDouble() * 32 + 2.0;
-                        stars[i].deltacenterX = (int)Math.Round(Math.Cos((double)vi * Math.PI / 180.0) * vd);
-                        stars[i].deltacenterY = (int)Math.Round(Math.Sin((double)vi * Math.PI / 180.0) * vd);
-                        stars[i].pointX = (int)viEndFlugX;
-                        stars[i].pointY = (int)viEndFlugY;
+                        stars[i].deltacenterX = (int)Math.Round(Math.Cos(vi * Math.PI / 180.0) * vd);
+                        stars[i].deltacenterY = (int)Math.Round(Math.Sin(vi * Math.PI / 180.0) * vd);
+                        stars[i].pointX = viEndFlugX;
+                        stars[i].pointY = viEndFlugY;
                         stars[i].angle = vi;
                         stars[i].deltacenter = vd;
                     }
@@ -249,8 +249,8 @@ namespace Pelberia
                     // Увеличение центра
                     stars[i].deltacenter += 0.2f;
                     // Пересчет
-                    stars[i].deltacenterX = (int)Math.Round(Math.Cos((double)stars[i].angle * Math.PI / 180.0) * stars[i].deltacenter);
-                    stars[i].deltacenterY = (int)Math.Round(Math.Sin((double)stars[i].angle * Math.PI / 180.0) * stars[i].deltacenter);
+                    stars[i].deltacenterX = (int)Math.Round(Math.Cos(stars[i].angle * Math.PI / 180.0) * stars[i].deltacenter);
+                    stars[i].deltacenterY = (int)Math.Round(Math.Sin(stars[i].angle * Math.PI / 180.0) * stars[i].deltacenter);
                     // Цвет прозрачности
                     System.Drawing.Color tempColor = System.Drawing.Color.FromArgb((int)alpha, clrs[viTempColor]);
                     // Рэндом
@@ -305,16 +305,16 @@ namespace Pelberia
                     if (i % 2 == 0)
                     {
                         points[i].X = x0 + (int)Math.Round((rad / 2f * Math.Cos(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                         points[i].Y = y0 - (int)Math.Round((rad / 2f * Math.Sin(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                     }
                     else
                     {
                         points[i].X = x0 + (int)Math.Round((rad * Math.Cos(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                         points[i].Y = y0 - (int)Math.Round((rad * Math.Sin(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                     }
                     i_angle += 36;
                 }

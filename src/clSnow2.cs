@@ -181,16 +181,16 @@ namespace Pelberia
                     if (i % 2 == 0)
                     {
                         points[i].X = x0 + (int)Math.Round((rad / 2 * Math.Cos(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                         points[i].Y = y0 - (int)Math.Round((rad / 2 * Math.Sin(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                     }
                     else
                     {
                         points[i].X = x0 + (int)Math.Round((rad * Math.Cos(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                         points[i].Y = y0 - (int)Math.Round((rad * Math.Sin(
-                            (double)i_angle * 2.0 * Math.PI / 360.0)));
+                            i_angle * 2.0 * Math.PI / 360.0)));
                     }
                     i_angle += 36;
                 }

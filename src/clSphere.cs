@@ -95,7 +95,7 @@ namespace Pelberia
                     return;
                 }
 
-                float flK = (float)0;
+                float flK = 0;
                 // The height is fitted to the box with a 100-pixel margin. The check that the box
                 // minus 100 is positive keeps the scale factor from turning zero or negative.
                 if ((viHeight) > myForm.pictureBox1.Height - 100 && myForm.pictureBox1.Height - 100 > 0)
@@ -219,7 +219,7 @@ namespace Pelberia
                     }
                     // Only a quarter of the perimeter is kept, because one quadrant is computed
                     // and then mirrored four ways. For example, 400 becomes 100.
-                    viLength[i] = (int)Math.Round((double)viLength[i] / 4.0, 0);
+                    viLength[i] = (int)Math.Round(viLength[i] / 4.0, 0);
                 }
 
                 for (int y = 0; y < radius; y++)
