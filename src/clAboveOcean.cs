@@ -101,7 +101,6 @@ namespace Pelberia
                     bmpLook = workBmp.LockBits(new Rectangle(Point.Empty, workBmp.Size), ImageLockMode.ReadWrite, PixelFormat.Format8bppIndexed);
                     scan0 = (byte*)(void*)bmpLook.Scan0;
                     row0 = scan0 + ((viY - 1) * viX);
-                    currPos = (byte*)0;
 
                     for (int i = 0; i < viX; i++)
                     {
@@ -134,9 +133,6 @@ namespace Pelberia
                         currPos--;
                     }
 
-                    scan0 = (byte*)0;
-                    row0 = (byte*)0;
-                    currPos = (byte*)0;
                 }
                 catch (Exception ex)
                 {

@@ -135,7 +135,7 @@ namespace Pelberia
             {
                 pointBee[i].LX1 = pointBee[i].LX2;
                 pointBee[i].LY1 = pointBee[i].LY2;
-                pointBee[i].color = colorBee[viNumColor]; ;
+                pointBee[i].color = colorBee[viNumColor];
             }
             for (int i = 0; i < pointBee.Length; i++)
             {

@@ -111,7 +111,6 @@ namespace Pelberia {
                 }
 
                 workBmp.UnlockBits(bmd);
-                bmd = null;
 
                 Graphics graph1 = Graphics.FromImage(workBmp1);
                 graph1.Clear(myForm.backColor);

@@ -226,7 +226,7 @@ namespace Pelberia
       { G = myForm.r.Next(1, 255); B = myForm.r.Next(1, 255); }
       else
       {
-        G = myForm.r.Next(1, 255);;
+        G = myForm.r.Next(1, 255);
         if (G > 200)
           B = myForm.r.Next(1, 255);
         else

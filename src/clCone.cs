@@ -134,7 +134,6 @@ namespace Pelberia
         finally
         {
           bmpStart.UnlockBits(bmpData);
-          bmpData = null;
         }
         //======= Part 1 Distinguish colors =============
         brgPixelsB = new byte[viWidth, viHeight];

@@ -112,7 +112,6 @@ namespace Pelberia
                 }
                 ////Определить радиусы эллипса
                 radB = viWidth / 2 / 20;
-                radA = 0;
                 // Chosen so that sqrt(2)*pi*sqrt(radA^2 + radB^2), a common estimate of an ellipse
                 // perimeter, equals viWidth: 640 gives radA of about 144 with radB 16.
                 radA = Math.Sqrt((double)viWidth * (double)viWidth / (2 * Math.PI * Math.PI) - radB * radB);
@@ -130,7 +129,7 @@ namespace Pelberia
                 { Marshal.Copy(bmpLock.Scan0, bmpBytesSource, 0, viWidth * viHeight * 4); }
                 catch (Exception excThis)
                 { }
-                finally { bmpStart.UnlockBits(bmpLock); bmpLock = null; }
+                finally { bmpStart.UnlockBits(bmpLock); }
 
                 brgPixelsB = new Byte[viWidth, viHeight];
                 brgPixelsG = new Byte[viWidth, viHeight];

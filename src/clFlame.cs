@@ -93,9 +93,6 @@ namespace Pelberia
                     }
                     ptCurrentByte++;
                 }
-                ptFirstLineByte = null;
-                ptFinalLineByte = null;
-                ptCurrentByte = null;        
             }
             catch (Exception exc)
             {
@@ -113,19 +110,16 @@ namespace Pelberia
             }
             try
             {
-                Bitmap bmpTemp = this.workBmp;
                 // Drops the last 4 rows, which include the raw random seed line, so only the
                 // blended flame is shown.
                 Bitmap bmpWork = new Bitmap(viWidth, viHeight-4);                
                 Graphics gtr = Graphics.FromImage(bmpWork);
-                gtr.DrawImage(bmpTemp, 0, 0);
+                gtr.DrawImage(this.workBmp, 0, 0);
                 gtr.Dispose();
                 myForm.pictureBox1.Image = bmpWork;
                 // The frame shown until now is no longer needed.
                 if (bmpShown != null) bmpShown.Dispose();
                 bmpShown = bmpWork;
-                bmpWork = null;
-                bmpTemp = null;
             }
             catch (Exception exc)
             {

@@ -386,7 +386,6 @@ namespace Pelberia
                 }
 
                 int viDlna = 0, viPovt = 0;
-                virgPoints = null;
                 virgPoints = new int[viWidth, viHeight, 2];
 
 

@@ -80,10 +80,9 @@ namespace Pelberia
                     myForm.graph = Graphics.FromImage(bmp2);
                     imageattributes.Dispose();
                     imageattributes = new ImageAttributes();
-                    ColorMatrix ownColorMatrix = new ColorMatrix();
 
                     // Scales red to 90 % and alpha to 70 %, leaving green and blue unchanged.
-                    ownColorMatrix = new ColorMatrix(new float[][]
+                    ColorMatrix ownColorMatrix = new ColorMatrix(new float[][]
                      {
                      new float[] {.90f,     0,     0,     0,     0}, 
                      new float[] {   0,  1.0f,     0,     0,     0},

@@ -90,11 +90,10 @@ namespace Pelberia
                     graph = Graphics.FromImage(bmpRotateStart);
                     imageattributes.Dispose();
                     imageattributes = new ImageAttributes();
-                    ColorMatrix ownColorMatrix = new ColorMatrix();
 
                     // Scales red to 70 %, green to 90 % and alpha to 70 %, and keeps blue. A grey
                     // of 200,200,200 becomes 140,180,200 and partly transparent.
-                    ownColorMatrix = new ColorMatrix(new float[][]
+                    ColorMatrix ownColorMatrix = new ColorMatrix(new float[][]
                      {
                      new float[] {.70f,     0,     0,     0,     0}, 
                      new float[] {   0,  .90f,     0,     0,     0},
@@ -242,7 +241,6 @@ namespace Pelberia
             // 300-row example.
             graph.DrawImage(result, new Rectangle(0, viHeight / 2 - 1, width, viHeight / 2 + 1), 0, 0, result.Width, result.Height - viNumFrames, GraphicsUnit.Pixel);
             result.Dispose();
-            result = null;
         }
 
         /// <summary>

@@ -86,7 +86,6 @@ namespace Pelberia
 					graph = Graphics.FromImage(bmpRotateStart);
 					imageattributes.Dispose();
 					imageattributes = new ImageAttributes();
-					ColorMatrix colormatrix = new ColorMatrix();
 					// Scales red by 0.7, green by 0.9 and alpha by 0.7 and leaves blue unchanged,
 					// giving the reflection a cool, faded tint.
 					imageattributes.SetColorMatrix(new ColorMatrix(
@@ -231,8 +230,6 @@ namespace Pelberia
 
 						}
 
-						newRef = null;
-						oldRef = null;
 					}
 				}
 				catch

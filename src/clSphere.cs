@@ -152,7 +152,6 @@ namespace Pelberia
                 {
                     // сбросим в картинку  данные из памяти
                     bmpStart.UnlockBits(bitmapData);
-                    bitmapData = null;
                 }
 
                 //----------- перегоняем из массива байтов в массивы точек

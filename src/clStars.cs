@@ -181,9 +181,6 @@ namespace Pelberia
       X = x; Y = y;
       if (X <= 0 || Y <= 0) return;
       myForm.graph.Clear(myForm.backColor);
-      myPointStar1 = null;
-      myPointStar2 = null;
-      myPointStar3 = null;
       //*********
       Xmax1 = x / MaxDelta1 + 1;
       Ymax1 = y / MaxDelta1 + 1;
