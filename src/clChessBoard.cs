@@ -22,8 +22,8 @@ namespace Pelberia
         private Rectangle rect1, rect2;
         private int viWidth = 800;
         private int viHeight = 600;
-        private Brush bruch1 = Brushes.Black;
-        private Brush bruch2 = Brushes.White;
+        private Brush brush1 = Brushes.Black;
+        private Brush brush2 = Brushes.White;
         private double vfDelta = 40;
         private int viKuda = 0;
         public clChessBoard(Form1 form1)
@@ -79,13 +79,13 @@ namespace Pelberia
                     }
                     else if (viJ % 2 == 0)
                     {
-                        myForm.graph.FillRectangle(bruch2, rect1);
-                        myForm.graph.FillRectangle(bruch2, rect2);
+                        myForm.graph.FillRectangle(brush2, rect1);
+                        myForm.graph.FillRectangle(brush2, rect2);
                     }
                     else
                     {
-                        myForm.graph.FillRectangle(bruch1, rect1);
-                        myForm.graph.FillRectangle(bruch1, rect2);
+                        myForm.graph.FillRectangle(brush1, rect1);
+                        myForm.graph.FillRectangle(brush1, rect2);
                     }
                 }
 
@@ -101,13 +101,13 @@ namespace Pelberia
                     }
                     else if (viJ % 2 == 0)
                     {
-                        myForm.graph.FillRectangle(bruch2, rect1);
-                        myForm.graph.FillRectangle(bruch2, rect2);
+                        myForm.graph.FillRectangle(brush2, rect1);
+                        myForm.graph.FillRectangle(brush2, rect2);
                     }
                     else
                     {
-                        myForm.graph.FillRectangle(bruch1, rect1);
-                        myForm.graph.FillRectangle(bruch1, rect2);
+                        myForm.graph.FillRectangle(brush1, rect1);
+                        myForm.graph.FillRectangle(brush1, rect2);
                     }
                 }
             }
@@ -125,7 +125,7 @@ namespace Pelberia
             viWidth = x;
             viHeight = y;
             if (myForm.graph != null) myForm.graph.Dispose();
-            if (bruch1 != Brushes.Black) bruch1.Dispose();
+            if (brush1 != Brushes.Black) brush1.Dispose();
             myForm.bitmap = new Bitmap(viWidth, viHeight);
             myForm.graph = Graphics.FromImage(myForm.bitmap);
             myForm.graph.Clear(myForm.backColor);
@@ -133,7 +133,7 @@ namespace Pelberia
             viStartX = viWidth / 2 - (int)vfDelta / 2;
             viStartY = viHeight / 2 - (int)vfDelta / 2;
             viKuda = 0;
-            bruch1 = new SolidBrush(myForm.backColor);
+            brush1 = new SolidBrush(myForm.backColor);
         }
 
     }

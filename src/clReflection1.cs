@@ -57,12 +57,12 @@ namespace Pelberia
                 {
                     return;
                 }
-                string filenameBar = myForm.srgFilesSummer[myForm.viImageSummer];
+                string fileName = myForm.srgFilesSummer[myForm.viImageSummer];
                 // With an empty name nothing is reloaded, and the frame is rebuilt from the
                 // existing bmpStart and bmp2.
-                if (!string.IsNullOrEmpty(filenameBar))
+                if (!string.IsNullOrEmpty(fileName))
                 {
-                    bmpTemp = new Bitmap(filenameBar);
+                    bmpTemp = new Bitmap(fileName);
                     // The previous rebuild's Graphics and bitmaps go; the picture box shows the old
                     // myForm.bitmap until the next tick, so that one stays.
                     if (myForm.graph != null) myForm.graph.Dispose();

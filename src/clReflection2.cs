@@ -70,10 +70,10 @@ namespace Pelberia
                     fBlock = false;
                     return;
                 }
-                string filenameBar = myForm.srgFilesSummer[myForm.viImageSummer];
-                if (!string.IsNullOrEmpty(filenameBar))
+                string fileName = myForm.srgFilesSummer[myForm.viImageSummer];
+                if (!string.IsNullOrEmpty(fileName))
                 {
-                    Bitmap bmpTemp = new Bitmap(filenameBar);
+                    Bitmap bmpTemp = new Bitmap(fileName);
                     // The previous rebuild's Graphics and bitmaps go; the picture box shows the old
                     // bitmap until the next tick, so that one stays.
                     if (graph != null) graph.Dispose();
