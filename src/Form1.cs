@@ -67,7 +67,7 @@ namespace Pelberia
         private void Form1_Load(object sender, EventArgs e)
         {
             timer1.Enabled = false;
-            int i = iRegistry(0);
+            iRegistry(0);
 
             if (srgFilesWinter != null)
             {

@@ -145,8 +145,7 @@ namespace Pelberia
                 }
                 else if(viI % 2 == 0)
                         viDiametr = viDiametr + 1;
-                int tmp = viDiametr / 2;
-                switch (tmp)
+                switch (viDiametr / 2)
                 {
                     case 4:
                     case 5:

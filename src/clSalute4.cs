@@ -277,8 +277,7 @@ namespace Pelberia
                 if (f) return true;
                 // A random cut-off of 30..59 on each check, so a faded burst is removed at a
                 // slightly different time each time.
-                int temp = myForm.r.Next(30, 60);
-                if (alpha > temp) return true;
+                if (alpha > myForm.r.Next(30, 60)) return true;
                 // The burst is over and its slot is freed.
                 if (brushWork != null) brushWork.Dispose();
                 return false;
