@@ -135,7 +135,7 @@ namespace Pelberia
         {
           bmpStart.UnlockBits(bmpData);
         }
-        //======= Part 1 Distinguish colors =============
+        //======= Distinguish colors =============
         brgPixelsB = new byte[viWidth, viHeight];
         brgPixelsG = new byte[viWidth, viHeight];
         brgPixelsR = new byte[viWidth, viHeight];
