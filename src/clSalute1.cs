@@ -48,9 +48,9 @@ namespace Pelberia
                 if (viJ < viRise)
                 {
                     // After viRise steps of delaX and delaY the rocket reaches exactly cx, cy.
-                    int a = (int)(beginFlugX + delaX * (viJ + 1));
-                    int b = (int)(beginFlugY + delaY * (viJ + 1));
-                    myForm.graph.FillEllipse(Brushes.White, a - 2, b - 4, 4, 8);
+                    int viRocketX = (int)(beginFlugX + delaX * (viJ + 1));
+                    int viRocketY = (int)(beginFlugY + delaY * (viJ + 1));
+                    myForm.graph.FillEllipse(Brushes.White, viRocketX - 2, viRocketY - 4, 4, 8);
                 }
                 else
                 {
